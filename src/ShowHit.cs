@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class ShowHit : MonoBehaviour
+{
+	public int side = -1;
+
+	public void onShowHit(int sideName)
+	{
+		if (sideName != side)
+		{
+			return;
+		}
+		dfTweenFloat component = GetComponent<dfTweenFloat>();
+		if (component != null)
+		{
+			component.Play();
+		}
+	}
+}
