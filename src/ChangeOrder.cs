@@ -3,8 +3,8 @@ using System.Collections.Generic;
 
 public class ChangeOrder : MonoBehaviour
 {
-	float sizeX;
-	float sizeZ;
+	public float sizeX;
+	public float sizeZ;
 	float playerX;
 	float playerZ;
 	float cubeX;

@@ -184,7 +184,8 @@ public class FBholderFromGame : MonoBehaviour {
     }
     public void ScreenshotFromGame()
     {
-        
+        StartCoroutine(TakeScreenShotFromGame());
+        StartCoroutine(cloneRef);
     }
     private IEnumerator CloneText()
     {

@@ -296,9 +296,11 @@ public class GameManager : MonoBehaviour
 		foreach(GameObject go in weapons)
 			go.SetActive(false);
 		StartCoroutine("ThunderStorm");
+		StartCoroutine("DayLight");
 		
 		timerRunning = true;
 		FindAllRooms();
+		InvokeRepeating("TurnOffRoomsFarAway", 1, 1);
 		finishPlane = GameObject.Find("finishHere");
 		lookatCube = GameObject.Find ("lookatCube");
 		refCubeLeft = GameObject.Find ("refCubeLeft");
@@ -643,6 +645,12 @@ public class GameManager : MonoBehaviour
 	void OnConnectedToServer()
 	{
 		Connected = true;
+		JustEnteredRoomOnJoin();
+	}
+	
+	void OnServerInitialized()
+	{
+		InitializeServer();
 	}
 	
 	void OnDisconnectedFromServer()
@@ -1663,6 +1671,30 @@ public class GameManager : MonoBehaviour
 		Constants.CAN_SHOOT = true;
 	}
 	
+	/// <summary>
+	/// Fires once with the held weapon, the one WeaponAudio last named: a bullet is spent and the
+	/// monster under the aimed spot takes the weapon's damage. An empty weapon does not fire.
+	/// </summary>
+	public void Shoot()
+	{
+		if(!Constants.CAN_SHOOT)
+			return;
+		WeaponAudio weaponAudio = shooter.GetComponent<WeaponAudio>();
+		GunDefinition gun = GunDefinition.FindByName(weaponAudio.lastWeaponSound);
+		if(gun == null || gun.BulletsNow <= 0)
+			return;
+		gun.BulletsNow--;
+		weaponAudio.StartShooting();
+		Vector2 spot = (gun.Type == 2) ? GetSpotByAccuracyShotgun() : GetSpotByAccuracy();
+		RaycastHit hit;
+		if(Physics.Raycast(MainCamera.ScreenPointToRay(spot), out hit))
+		{
+			EnemyHp enemy = hit.transform.GetComponent<EnemyHp>();
+			if(enemy != null)
+				enemy.GetDamaged(gun.Damage);
+		}
+	}
+	
 	#region Rewards
 	public void RewardKills()
 	{
@@ -1823,6 +1855,8 @@ public class GameManager : MonoBehaviour
 	#region CrossPromotionReports
 	private void CheckIfItIsPC()
 	{
+		if(Application.platform == RuntimePlatform.WindowsPlayer || Application.platform == RuntimePlatform.OSXPlayer || Application.platform == RuntimePlatform.LinuxPlayer)
+			Screen.lockCursor = true;
 	}
 	
 	void onModuleClosedEvent(string placement)

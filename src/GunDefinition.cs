@@ -392,8 +392,20 @@ public class GunDefinition
       
     }
 
+    private static readonly string[] StartActivated = AllGuns.Where(g => g.Activate).Select(g => g.Name).ToArray();
+
+    /// <summary>
+    /// Every weapon back to level 0 with its default stats, unlocked only if the table starts it
+    /// unlocked.
+    /// </summary>
     public static void ResetAllStates()
     {
+        foreach (GunDefinition item in AllGuns)
+        {
+            item.GunLevel = 0;
+            item.Activate = StartActivated.Contains(item.Name);
+        }
+        DefaultStats();
     }
 
     /// <summary>

@@ -87,6 +87,7 @@ public class HealthAndDamage : MonoBehaviour {
 	}
 	
 	void Awake () {
+		dataScript = GameObject.FindGameObjectWithTag("ServerCore").GetComponent<PlayerDatabase>();
 		if(networkView.isMine){
 			isMine = true;
 			playerName = PlayerPrefs.GetString ("playerName");

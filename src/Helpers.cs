@@ -31,21 +31,21 @@ public static class Helpers
     }
 
     /// <summary>
-    /// Writes the raw value with no 0 to -1 mapping. A stored 0 then reads back as 3, not 0.
+    /// Stores through the setters below, so a 0 is kept as -1 and reads back as 0.
     /// </summary>
     public static void SetBomb(string name, int i)
     {
         switch (name)
         {
             case "Flashbang":
-                PlayerPrefs.SetInt("Flashbang", i);
+                SetFlashbang(i);
                 break;
             case "SmokeGrenade":
-                PlayerPrefs.SetInt("SmokeGrenade", i);
+                SetSmokeGrenade(i);
                 break;
             // The weapon name Frag_Grenade maps to the key FragGrenade, which the getters read.
             case "Frag_Grenade":
-                PlayerPrefs.SetInt("FragGrenade", i);
+                SetFragGrenade(i);
                 break;
         }
     }

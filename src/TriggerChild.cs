@@ -14,17 +14,17 @@ public class TriggerChild : MonoBehaviour
 
 	private void OnTriggerEnter(Collider other)
 	{
-		if (other.tag == "player")
+		if (other.tag == "Player")
 		{
-			base.transform.GetComponent<TriggerParent>().TriggerOn(triger1);
+			base.transform.parent.GetComponent<TriggerParent>().TriggerOn(triger1);
 		}
 	}
 
 	private void OnTriggerExit(Collider other)
 	{
-		if (other.tag == "player")
+		if (other.tag == "Player")
 		{
-			base.transform.GetComponent<TriggerParent>().TriggerOff(triger1);
+			base.transform.parent.GetComponent<TriggerParent>().TriggerOff(triger1);
 		}
 	}
 }
