@@ -119,7 +119,7 @@ namespace UnityEngine
 			for (float done = 0f; done < seconds - 1e-5f; done += dt) Frame(Math.Min(dt, seconds - done));
 		}
 
-		/// One frame: FixedUpdate on the fixed step, Start, Update, invokes, coroutines, LateUpdate, OnGUI, end of frame.
+		/// One frame: Start, FixedUpdate on the fixed step, Update, invokes, coroutines, LateUpdate, OnGUI, end of frame.
 		public static void Frame(float dt = 1f / 30f)
 		{
 			inFrame = true;
@@ -127,6 +127,8 @@ namespace UnityEngine
 			Time.frameCount++;
 			Time.realtimeSinceStartup += dt;
 			Time.unscaledDeltaTime = dt;
+			foreach (MonoBehaviour mb in Live().ToArray())
+				if (!mb.started && !mb.destroyed && mb.enabled && mb.gameObject.activeInHierarchy) { mb.started = true; Scene.Call(mb, "Start"); }
 			float scaled = dt * Time.timeScale;
 			fixedLeft += scaled;
 			while (fixedLeft >= Time.fixedDeltaTime - 1e-6f && Time.fixedDeltaTime > 0f)
@@ -138,8 +140,6 @@ namespace UnityEngine
 			}
 			Time.deltaTime = scaled;
 			Time.time += scaled;
-			foreach (MonoBehaviour mb in Live().ToArray())
-				if (!mb.started && !mb.destroyed && mb.enabled && mb.gameObject.activeInHierarchy) { mb.started = true; Scene.Call(mb, "Start"); }
 			CallAll("Update");
 			foreach (Timer t in timers.ToArray())
 			{
