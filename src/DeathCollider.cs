@@ -14,6 +14,12 @@ public class DeathCollider : MonoBehaviour
 	{
 		if (other.tag == "Player" && other.gameObject == Helpers.GetShooter())
 		{
+			// The single-player runner has no network health: a fall takes him back to a spawn point.
+			if (other.GetComponent<HealthAndDamage>() == null)
+			{
+				(FindObjectOfType(typeof(GameManager)) as GameManager).ResetTimerFromDeathCollider();
+				return;
+			}
 			other.GetComponent<HealthAndDamage>().myAttacker = other.gameObject.name;
 			other.GetComponent<HealthAndDamage>().JustHited(100, 6);
 		}
