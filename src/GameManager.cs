@@ -558,7 +558,7 @@ public class GameManager : MonoBehaviour
 	
 	/// <summary>
 	/// A parallel counter of seconds and whole minutes with no text output. The best-time checks
-	/// compare against sec and store min.
+	/// compare and store min.
 	/// </summary>
 	public float Timer
 	{
@@ -2058,9 +2058,8 @@ public class GameManager : MonoBehaviour
 		if(PlayerPrefs.HasKey("ParcourTime"))
 		{
 			float oldScore = PlayerPrefs.GetFloat("ParcourTime");
-			// The stored best is compared with Timer, which holds only the seconds of the current
-			// minute, and the value written is the whole-minute count min.
-			if(oldScore > Timer)
+			// The stored best and the run are both whole-minute counts.
+			if(oldScore > this.min)
 			{
 				lblNewBestTime.IsVisible = true;
 				PlayerPrefs.SetFloat("ParcourTime",this.min);
@@ -2145,7 +2144,7 @@ public class GameManager : MonoBehaviour
 		if(PlayerPrefs.HasKey("ParcourTime"))
 		{
 			float oldScore = PlayerPrefs.GetFloat("ParcourTime");
-			if(oldScore > Timer)
+			if(oldScore > this.min)
 			{
 				lblGameFinished.Text = playerName+", \n \n \nhas just broken his BEST RESULT \n"+hours+":"+minutes+":"+seconds;
 				PlayerPrefs.SetFloat("ParcourTime",this.min);
