@@ -159,6 +159,8 @@ public static class Levels
 		anim.avatar = Obj("avatar", player.transform);
 		anim.avatar.AddComponent<Animation>();
 		Obj("avatar", Obj("model", anim.avatar.transform).transform).AddComponent<SkinnedMeshRenderer>();
+		Obj("avatar", anim.avatar.transform).AddComponent<SkinnedMeshRenderer>();
+		camera.transform.SetAsLastSibling();
 		anim.avatarFPS = Obj("avatarFPS", camera.transform);
 		anim.avatarFPS.AddComponent<Animation>();
 		Obj("Avatar_FPS", anim.avatarFPS.transform).AddComponent<SkinnedMeshRenderer>();

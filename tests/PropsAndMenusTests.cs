@@ -222,4 +222,169 @@ public class PropsAndMenusTests
 		Assert.Equal(0.225f, PlayerPrefs.GetFloat("Sensitivity"), 4);
 		Assert.Equal(0.7f, options.GetComponent<dfSlider>().Value, 4);
 	}
+
+	static GameObject Walker(string tag = "Player")
+	{
+		GameObject go = Levels.Obj(tag, null, tag);
+		go.AddComponent<BoxCollider>();
+		return go;
+	}
+
+	[Fact]
+	public void ATrapFallsThreeSecondsAfterAPlayerStepsOnItAndIsBackTwentyLater()
+	{
+		Game.Fresh();
+		GameObject trap = null, player = null;
+		Host.Build(() =>
+		{
+			player = Walker();
+			trap = Prop("trap");
+			trap.AddComponent<Animation>();
+			trap.AddComponent<Trap>();
+			Levels.Obj("block", trap.transform);
+		});
+		Host.Enter(trap, player);
+		Assert.True(trap.animation.IsPlaying("Take 001"));
+		Host.Advance(2.9f);
+		Assert.True(trap.collider.enabled);
+		Host.Advance(0.2f);
+		Assert.False(trap.collider.enabled);
+		Assert.False(trap.transform.GetChild(0).gameObject.activeSelf);
+		Host.Advance(19.8f);
+		Assert.False(trap.collider.enabled);
+		Host.Advance(0.2f);
+		Assert.True(trap.collider.enabled && trap.transform.GetChild(0).gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void WallsTrapExitAndButtonReactToTheirVisitors()
+	{
+		Game.Level();
+		GameObject player = Helpers.GetShooter(), wall = null, trap = null, door = null, button = null;
+		Host.Build(() =>
+		{
+			wall = Prop("wall");
+			wall.AddComponent<Animation>().clip = new AnimationClip { name = "squeeze" };
+			wall.AddComponent<Walls>();
+			trap = Prop("trap");
+			trap.AddComponent<Animation>();
+			trap.AddComponent<Trap>();
+			Levels.Obj("block", trap.transform);
+			door = Levels.Obj("door");
+			door.AddComponent<Animation>();
+			button = Prop("button");
+			button.transform.parent = door.transform;
+			button.AddComponent<Animation>().clip = new AnimationClip { name = "press" };
+			button.AddComponent<Button>();
+		});
+		Host.Frame();
+		Host.Enter(wall, Walker("Untagged"));
+		Assert.False(wall.animation.isPlaying);
+		Host.Enter(wall, Walker("Enemy"));
+		Assert.True(wall.animation.IsPlaying("squeeze"));
+
+		Host.Enter(trap, player);
+		Host.Advance(1f);
+		Host.Exit(trap, player);
+		Host.Advance(5f);
+		Assert.True(trap.collider.enabled);
+
+		Host.Enter(button, Walker("Enemy"));
+		Assert.False(door.animation.isPlaying);
+		Host.Enter(button, player);
+		Assert.True(door.animation.IsPlaying("Take 001"));
+		Assert.True(button.animation.IsPlaying("press"));
+		Assert.Equal(new[] { "DoorOpen2" }, Helpers.GetMainCameraGO().GetComponent<AudioSource>().Played);
+	}
+
+	[Fact]
+	public void WalkingThroughTheTriggerPairSwitchesSegmentsByDirection()
+	{
+		Game.Fresh();
+		GameObject player = null, t1 = null, t2 = null;
+		TriggerParent parent = null;
+		Host.Build(() =>
+		{
+			player = Walker();
+			parent = Levels.Obj("segmentSwitch").AddComponent<TriggerParent>();
+			parent.onArray = new[] { Levels.Obj("on") };
+			parent.offArray = new[] { Levels.Obj("off") };
+			t1 = Prop("Trigger1");
+			t2 = Prop("Trigger2");
+			t1.transform.parent = t2.transform.parent = parent.transform;
+			t1.AddComponent<TriggerChild>();
+			t2.AddComponent<TriggerChild>();
+		});
+		Host.Frame();
+		GameObject on = parent.onArray[0], off = parent.offArray[0];
+		foreach (GameObject t in new[] { t1, t2 }) Host.Enter(t, player);
+		Host.Exit(t1, player);
+		Assert.True(on.activeSelf);
+		Assert.False(off.activeSelf);
+		Host.Exit(t2, player);
+		Assert.True(on.activeSelf);
+		foreach (GameObject t in new[] { t2, t1 }) Host.Enter(t, player);
+		Host.Exit(t2, player);
+		Assert.False(on.activeSelf);
+		Assert.True(off.activeSelf);
+	}
+
+	[Fact]
+	public void PortalLadderAndDontJumpActOnTheLocalPlayer()
+	{
+		Game.Level();
+		GameObject player = Helpers.GetShooter(), other = Walker(), portal = null, ladder = null, noJump = null;
+		Host.Build(() =>
+		{
+			portal = Prop("portal");
+			portal.AddComponent<RotatePortal>().whereToPlaces = new[] { Levels.Obj("place0", null, null, new Vector3(50f, 1f, 0f)).transform, Levels.Obj("place1", null, null, new Vector3(60f, 1f, 0f)).transform };
+			ladder = Prop("ladder");
+			ladder.AddComponent<Ladder>();
+			noJump = Prop("noJump");
+			noJump.AddComponent<DontJump>();
+		});
+		Host.Advance(0.5f);
+		Assert.Equal(30f, portal.transform.localEulerAngles.z, 1);
+		Host.Enter(portal, other);
+		Assert.Equal(Vector3.zero, other.transform.position);
+		Host.Enter(portal, player);
+		Assert.Contains(player.transform.position.x, new[] { 50f, 60f });
+
+		CharacterMotorCS motor = player.GetComponent<CharacterMotorCS>();
+		Host.Stay(ladder, player);
+		Assert.True(player.GetComponent<MobileFPSInputController>().inLadder);
+		Assert.Equal(0f, motor.movement.gravity + motor.movement.maxFallSpeed);
+		Host.Exit(ladder, player);
+		Assert.False(player.GetComponent<MobileFPSInputController>().inLadder);
+		Assert.Equal(20f, motor.movement.gravity);
+		Assert.Equal(20f, motor.movement.maxFallSpeed);
+
+		other.AddComponent<CharacterMotorCS>();
+		Host.Enter(noJump, other);
+		Assert.True(other.GetComponent<CharacterMotorCS>().jumping.enabled);
+		Host.Enter(noJump, player);
+		Assert.False(motor.jumping.enabled);
+		Host.Exit(noJump, player);
+		Assert.True(motor.jumping.enabled);
+	}
+
+	[Fact]
+	public void TheDeathColliderKillsTheLocalNetworkedPlayer()
+	{
+		GameManager gm = Game.Level();
+		PlayerPrefs.SetString("playerName", "Runner");
+		Constants.DEATHMACH = true;
+		Network.InitializeServer(4, 25000, false);
+		Host.Frame();
+		gm.JoinDMGame();
+		GameObject player = Helpers.GetShooter(), death = null;
+		player.networkView.RPC("UpdateMyNameEverywhere", RPCMode.All, "Runner", 0);
+		Host.Build(() => death = Prop("deathCollider").AddComponent<DeathCollider>().gameObject);
+		Host.Enter(death, GameObject.Find("PlayerMaze(Clone)"));
+		Assert.False(gm.iAmDead);
+		Host.Enter(death, player);
+		Assert.Equal("Runner", player.GetComponent<HealthAndDamage>().myAttacker);
+		Assert.True(gm.iAmDead);
+		Assert.False(player.GetComponent<BoxCollider>().enabled);
+	}
 }

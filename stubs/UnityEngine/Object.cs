@@ -12,7 +12,8 @@ namespace UnityEngine
 		static int nextId = 1;
 		readonly int id = nextId++;
 		internal bool destroyed;
-		public string name = "";
+		string nameValue = "";
+		public virtual string name { get { return nameValue; } set { nameValue = value; } }
 
 		public int GetInstanceID() { return id; }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
@@ -165,7 +166,9 @@ namespace UnityEngine
 	public class Component : Object
 	{
 		GameObject owner;
-		internal virtual void Attach(GameObject go) { owner = go; name = go.name; }
+		internal virtual void Attach(GameObject go) { owner = go; }
+		/// A component's name is its object's name, renames included.
+		public override string name { get { return owner != null ? owner.name : base.name; } set { if (owner != null) owner.name = value; else base.name = value; } }
 		public GameObject gameObject { get { return owner; } }
 		public Transform transform { get { return owner.transform; } }
 		public string tag { get { return owner.tag; } set { owner.tag = value; } }
