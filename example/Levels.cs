@@ -60,6 +60,7 @@ public static class Levels
 		splash.splashText = Ui<dfLabel>("splashText", splashParent);
 		splash.lblProgress = Ui<dfLabel>("lblProgress", splashParent);
 		splash.splash = Ui<dfTextureSprite>("splash", splashParent);
+		splash.splashText.Opacity = splash.splash.Opacity = 0f;
 	}
 
 	/// Level 1: the game manager with every control and object its inspector names, the rooms,

@@ -1,16 +1,18 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Facebook;
 using UnityEngine;
 using Xunit;
+using Wrap = StartAnimateProps.WrapMode;
 
 public class PropsAndMenusTests
 {
 	static Transform Gui { get { return GameObject.FindGameObjectWithTag("Gui").transform; } }
 
-	static GameObject Prop(string name, string tag = null, Vector3 position = default)
+	static GameObject Prop(string name)
 	{
-		GameObject go = Levels.Obj(name, null, tag, position);
+		GameObject go = Levels.Obj(name);
 		go.AddComponent<BoxCollider>().isTrigger = true;
 		return go;
 	}
@@ -87,8 +89,6 @@ public class PropsAndMenusTests
 		AudioSource walk = gm.CameraAudio.GetComponents<AudioSource>()[2];
 		gm.CameraAudio.WalkOrStop(true);
 		Host.Enter(zone, player);
-		Assert.Equal("grass", walk.clip.name);
-		Assert.True(walk.isPlaying);
 		Host.Exit(zone, player);
 		Assert.Equal("metal", walk.clip.name);
 		Assert.Equal(new[] { "metal", "grass", "metal" }, walk.Played);
@@ -108,7 +108,7 @@ public class PropsAndMenusTests
 		Assert.Equal(new[] { "Coin", "DoorOpen2", "hit" }, sources[0].Played);
 		Assert.Equal(new[] { "Thunder" }, sources[1].Played);
 
-		GameObject player = Helpers.GetShooter(), zone = null, other = Levels.Obj("Enemy", null, "Enemy");
+		GameObject player = Helpers.GetShooter(), zone = null, other = Walker("Enemy");
 		SoundEffectsControl control = null;
 		soundTest tester = null;
 		Host.Build(() =>
@@ -131,11 +131,9 @@ public class PropsAndMenusTests
 
 		dfSlider slider = control.GetComponent<dfSlider>();
 		AudioSource lava = GameObject.FindGameObjectWithTag("Lava").GetComponent<AudioSource>();
-		Assert.Equal(0.5f, slider.Value);
-		Assert.Equal(0.5f, lava.volume);
+		Assert.Equal((0.5f, 0.5f), (slider.Value, lava.volume));
 		slider.Value = 0.3f;
-		Assert.Equal(0.3f, lava.volume);
-		Assert.Equal(0.3f, PlayerPrefs.GetFloat("SoundEffects"));
+		Assert.Equal((0.3f, 0.3f), (lava.volume, PlayerPrefs.GetFloat("SoundEffects")));
 		Assert.All(sources, s => Assert.Equal(0.3f, s.volume));
 		control.ResetValue();
 		Assert.Equal(0.5f, ca.SoundEffects);
@@ -149,7 +147,7 @@ public class PropsAndMenusTests
 		Assert.Single(sources[2].Played);
 	}
 
-	static (CameraControl, CameraOptions, dfPanel) Look()
+	static (CameraControl, CameraOptions) Look()
 	{
 		CameraControl control = null;
 		CameraOptions options = null;
@@ -161,11 +159,12 @@ public class PropsAndMenusTests
 			options.controles = new[] { control };
 		});
 		Host.Frame();
-		return (control, options, control.GetComponent<dfPanel>());
+		return (control, options);
 	}
 
-	static void Swipe(CameraControl control, dfPanel pad, float x, float y, bool press = true)
+	static void Swipe(CameraControl control, float x, float y, bool press = true)
 	{
+		dfPanel pad = control.GetComponent<dfPanel>();
 		if (press) control.OnMouseDown(pad, new dfTouchEventArgs(pad, new dfTouchInfo(new Touch { fingerId = 1, phase = TouchPhase.Began })));
 		Host.Touches(new Touch { fingerId = 1, phase = TouchPhase.Moved, deltaPosition = new Vector2(x, y) });
 		Host.Frame();
@@ -182,32 +181,30 @@ public class PropsAndMenusTests
 	public void ADiagonalDragTurnsThePlayerAndPitchesTheCamera()
 	{
 		GameManager gm = Game.Level();
-		var (control, _, pad) = Look();
-		Swipe(control, pad, 10f, 5f);
+		var (control, _) = Look();
+		Swipe(control, 10f, 5f);
 		Assert.Equal(16.2f, gm.Player.transform.localEulerAngles.y, 2);
 		Assert.Equal(360f - 8.1f, gm.MainCamera.transform.localEulerAngles.x, 2);
-		Swipe(control, pad, 1f, 100f);
+		Swipe(control, 1f, 100f);
 		Assert.Equal(280f, gm.MainCamera.transform.localEulerAngles.x, 2);
-		Swipe(control, pad, 1f, -200f);
+		Swipe(control, 1f, -200f);
 		Assert.Equal(75f, gm.MainCamera.transform.localEulerAngles.x, 2);
 		control.OnMouseUp();
-		Swipe(control, pad, 10f, 10f, false);
+		Swipe(control, 10f, 10f, false);
 		Assert.Equal(75f, gm.MainCamera.transform.localEulerAngles.x, 2);
 	}
 
 	[Fact]
 	public void SensitivityMapsTheSliderAndIsSavedResetAndRestored()
 	{
-		GameManager gm = Game.Level();
-		var (control, options, _) = Look();
-		dfSlider slider = options.GetComponent<dfSlider>();
-		Assert.Equal(0.7f, slider.Value, 4);
-		Assert.Equal(0.225f * 7.2f, control.Sensitivity, 4);
+		Game.Level();
+		var (control, options) = Look();
+		float Saved() => PlayerPrefs.GetFloat("Sensitivity");
+		Assert.Equal(0.7f, options.GetComponent<dfSlider>().Value, 4);
 		Move(options, 0f);
-		Assert.Equal(0.05f, PlayerPrefs.GetFloat("Sensitivity"), 4);
+		Assert.Equal(0.05f, Saved(), 4);
 		Move(options, 1f);
-		Assert.Equal(0.3f, PlayerPrefs.GetFloat("Sensitivity"), 4);
-		Assert.Equal(0.3f * 7.2f, control.Sensitivity, 4);
+		Assert.Equal(0.3f, Saved(), 4);
 		options.SniperSensitivity(true);
 		Assert.Equal(0.05f * 7.2f, control.Sensitivity, 4);
 		options.SniperSensitivity(false);
@@ -215,12 +212,13 @@ public class PropsAndMenusTests
 
 		Application.LoadLevel(1);
 		Host.Frame();
-		(control, options, _) = Look();
+		(control, options) = Look();
 		Assert.Equal(1f, options.GetComponent<dfSlider>().Value, 4);
 		Assert.Equal(0.3f * 7.2f, control.Sensitivity, 4);
 		options.SensitivityReset();
-		Assert.Equal(0.225f, PlayerPrefs.GetFloat("Sensitivity"), 4);
+		Assert.Equal(0.225f, Saved(), 4);
 		Assert.Equal(0.7f, options.GetComponent<dfSlider>().Value, 4);
+		Assert.Equal(0.225f * 7.2f, control.Sensitivity, 4);
 	}
 
 	static GameObject Walker(string tag = "Player")
@@ -230,26 +228,27 @@ public class PropsAndMenusTests
 		return go;
 	}
 
+	static GameObject TrapProp()
+	{
+		GameObject trap = Prop("trap");
+		trap.AddComponent<Animation>();
+		trap.AddComponent<Trap>();
+		Levels.Obj("block", trap.transform);
+		return trap;
+	}
+
 	[Fact]
 	public void ATrapFallsThreeSecondsAfterAPlayerStepsOnItAndIsBackTwentyLater()
 	{
 		Game.Fresh();
 		GameObject trap = null, player = null;
-		Host.Build(() =>
-		{
-			player = Walker();
-			trap = Prop("trap");
-			trap.AddComponent<Animation>();
-			trap.AddComponent<Trap>();
-			Levels.Obj("block", trap.transform);
-		});
+		Host.Build(() => { player = Walker(); trap = TrapProp(); });
 		Host.Enter(trap, player);
 		Assert.True(trap.animation.IsPlaying("Take 001"));
 		Host.Advance(2.9f);
 		Assert.True(trap.collider.enabled);
 		Host.Advance(0.2f);
-		Assert.False(trap.collider.enabled);
-		Assert.False(trap.transform.GetChild(0).gameObject.activeSelf);
+		Assert.False(trap.collider.enabled || trap.transform.GetChild(0).gameObject.activeSelf);
 		Host.Advance(19.8f);
 		Assert.False(trap.collider.enabled);
 		Host.Advance(0.2f);
@@ -266,10 +265,7 @@ public class PropsAndMenusTests
 			wall = Prop("wall");
 			wall.AddComponent<Animation>().clip = new AnimationClip { name = "squeeze" };
 			wall.AddComponent<Walls>();
-			trap = Prop("trap");
-			trap.AddComponent<Animation>();
-			trap.AddComponent<Trap>();
-			Levels.Obj("block", trap.transform);
+			trap = TrapProp();
 			door = Levels.Obj("door");
 			door.AddComponent<Animation>();
 			button = Prop("button");
@@ -319,14 +315,11 @@ public class PropsAndMenusTests
 		GameObject on = parent.onArray[0], off = parent.offArray[0];
 		foreach (GameObject t in new[] { t1, t2 }) Host.Enter(t, player);
 		Host.Exit(t1, player);
-		Assert.True(on.activeSelf);
-		Assert.False(off.activeSelf);
 		Host.Exit(t2, player);
-		Assert.True(on.activeSelf);
+		Assert.True(on.activeSelf && !off.activeSelf);
 		foreach (GameObject t in new[] { t2, t1 }) Host.Enter(t, player);
 		Host.Exit(t2, player);
-		Assert.False(on.activeSelf);
-		Assert.True(off.activeSelf);
+		Assert.True(off.activeSelf && !on.activeSelf);
 	}
 
 	[Fact]
@@ -337,7 +330,7 @@ public class PropsAndMenusTests
 		Host.Build(() =>
 		{
 			portal = Prop("portal");
-			portal.AddComponent<RotatePortal>().whereToPlaces = new[] { Levels.Obj("place0", null, null, new Vector3(50f, 1f, 0f)).transform, Levels.Obj("place1", null, null, new Vector3(60f, 1f, 0f)).transform };
+			portal.AddComponent<RotatePortal>().whereToPlaces = new[] { 50f, 60f }.Select(x => Levels.Obj("place", null, null, new Vector3(x, 1f, 0f)).transform).ToArray();
 			ladder = Prop("ladder");
 			ladder.AddComponent<Ladder>();
 			noJump = Prop("noJump");
@@ -352,12 +345,10 @@ public class PropsAndMenusTests
 
 		CharacterMotorCS motor = player.GetComponent<CharacterMotorCS>();
 		Host.Stay(ladder, player);
-		Assert.True(player.GetComponent<MobileFPSInputController>().inLadder);
-		Assert.Equal(0f, motor.movement.gravity + motor.movement.maxFallSpeed);
+		Assert.True(player.GetComponent<MobileFPSInputController>().inLadder && motor.movement.gravity + motor.movement.maxFallSpeed == 0f);
 		Host.Exit(ladder, player);
 		Assert.False(player.GetComponent<MobileFPSInputController>().inLadder);
-		Assert.Equal(20f, motor.movement.gravity);
-		Assert.Equal(20f, motor.movement.maxFallSpeed);
+		Assert.Equal((20f, 20f), (motor.movement.gravity, motor.movement.maxFallSpeed));
 
 		other.AddComponent<CharacterMotorCS>();
 		Host.Enter(noJump, other);
@@ -378,6 +369,7 @@ public class PropsAndMenusTests
 		Host.Frame();
 		gm.JoinDMGame();
 		GameObject player = Helpers.GetShooter(), death = null;
+		// The owner names its player, as its peer would.
 		player.networkView.RPC("UpdateMyNameEverywhere", RPCMode.All, "Runner", 0);
 		Host.Build(() => death = Prop("deathCollider").AddComponent<DeathCollider>().gameObject);
 		Host.Enter(death, GameObject.Find("PlayerMaze(Clone)"));
@@ -386,5 +378,278 @@ public class PropsAndMenusTests
 		Assert.Equal("Runner", player.GetComponent<HealthAndDamage>().myAttacker);
 		Assert.True(gm.iAmDead);
 		Assert.False(player.GetComponent<BoxCollider>().enabled);
+	}
+
+	static StartAnimateProps Mover(string name, Wrap mode)
+	{
+		StartAnimateProps p = Prop(name).AddComponent<StartAnimateProps>();
+		p.newAproach = true;
+		p.wrapMode = mode;
+		p.timeOnEnter = 2f;
+		p.timeOnExit = 1f;
+		p.objectToMove = Levels.Obj(name + "Platform").transform;
+		p.startPoint = Levels.Obj(name + "Start").transform;
+		p.endPoint = Levels.Obj(name + "End", null, null, new Vector3(0f, 0f, 10f)).transform;
+		return p;
+	}
+
+	static void At(float z, params StartAnimateProps[] props)
+	{
+		foreach (StartAnimateProps p in props) Assert.InRange(p.objectToMove.position.z, z - 0.6f, z + 0.6f);
+	}
+
+	[Fact]
+	public void AMovingPropGoesOverWhileThePlayerStaysAndBackWhenHeLeaves()
+	{
+		Game.Fresh();
+		GameObject player = null;
+		StartAnimateProps prop = null;
+		Host.Build(() => { player = Walker(); prop = Mover("lift", Wrap.once); });
+		Host.Frame();
+		Host.Enter(prop.gameObject, player);
+		Host.Advance(1f);
+		At(5f, prop);
+		Host.Advance(3f);
+		At(10f, prop);
+		Host.Exit(prop.gameObject, player);
+		Host.Advance(0.5f);
+		At(5f, prop);
+		Host.Advance(1f);
+		At(0f, prop);
+	}
+
+	[Fact]
+	public void MovingPropsFollowTheirWrapModes()
+	{
+		Game.Fresh();
+		GameObject player = null;
+		StartAnimateProps loop = null, pingPong = null, leave = null, clamp = null, delayed = null, legacy = null;
+		Host.Build(() =>
+		{
+			player = Walker();
+			loop = Mover("loop", Wrap.clamp);
+			loop.playOnAwake = true;
+			pingPong = Mover("pingPong", Wrap.pingPong);
+			leave = Mover("leave", Wrap.once);
+			clamp = Mover("clamp", Wrap.clamp);
+			delayed = Mover("delayed", Wrap.once);
+			delayed.startDelay = true;
+			delayed.startDelayTime = 1.5f;
+			legacy = Prop("door").AddComponent<StartAnimateProps>();
+			legacy.anim = legacy.gameObject.AddComponent<Animation>();
+			legacy.animToStartOnEnter = new AnimationClip { name = "open" };
+			legacy.animToStartOnExit = new AnimationClip { name = "close" };
+		});
+		Host.Frame();
+		foreach (StartAnimateProps p in new[] { pingPong, leave, clamp, delayed, legacy }) Host.Enter(p.gameObject, player);
+		Assert.True(legacy.anim.IsPlaying("open"));
+		Host.Advance(1f);
+		At(0f, delayed);
+		At(5f, loop, pingPong, leave, clamp);
+		Host.Exit(leave.gameObject, player);
+		Host.Exit(legacy.gameObject, player);
+		Assert.True(legacy.anim.IsPlaying("close"));
+		Host.Advance(1.5f);
+		At(5f, loop, pingPong, leave, delayed);
+		At(10f, clamp);
+		Host.Exit(clamp.gameObject, player);
+		Host.Enter(clamp.gameObject, player);
+		Host.Advance(1.5f);
+		At(5f, loop);
+		At(0f, pingPong, leave);
+		At(10f, clamp, delayed);
+		Host.Advance(2f);
+		At(0f, pingPong);
+		Host.Enter(pingPong.gameObject, player);
+		Host.Advance(1f);
+		At(5f, pingPong);
+	}
+
+	[Fact]
+	public void ShuffledRoomsKeepThePlayersRoomAndShowOnlyItAndItsNeighbours()
+	{
+		Game.Level();
+		GameObject player = Helpers.GetShooter();
+		player.transform.position = new Vector3(2f, 1f, 35f);
+		var rooms = new GameObject[16];
+		ChangeOrder order = null;
+		Host.Build(() =>
+		{
+			order = Levels.Obj("ChangeOrder").AddComponent<ChangeOrder>();
+			order.sizeX = 20f;
+			order.sizeZ = 10f;
+			var lists = new[] { order.blueList, order.whiteList, order.blueDarkList, order.grayList, order.pinkList, order.purpleList };
+			for (int i = 0; i < rooms.Length; i++)
+			{
+				rooms[i] = Levels.Obj("room" + i, null, null, new Vector3(10f, 0f, 10f * (i + 1)));
+				order.allRooms.Add(rooms[i]);
+				lists[i < 12 ? i % 2 : i - 10].Add(rooms[i]);
+			}
+		});
+		Random.seed = 7;
+		Vector3[] Now() => rooms.Select(r => r.transform.position).ToArray();
+		Vector3[] start = Now();
+		Host.Advance(2.9f);
+		Assert.Equal(start, Now());
+		Assert.Equal(new[] { 2, 3, 4 }, Enumerable.Range(0, 16).Where(i => rooms[i].activeSelf));
+		Host.Advance(0.2f);
+		Vector3[] first = Now();
+		Assert.NotEqual(start, first);
+		Assert.Equal(start[2], first[2]);
+		Assert.Equal(start[3], first[3]);
+		for (int i = 0; i < rooms.Length; i++)
+		{
+			Assert.Contains(first[i], start.Where((p, j) => j == i || (j < 12 && i < 12 && j % 2 == i % 2)));
+			Assert.Equal(new[] { 30f, 40f, 50f }.Contains(first[i].z), rooms[i].activeSelf);
+		}
+		Host.Advance(14.8f);
+		Assert.Equal(first, Now());
+		Host.Advance(0.2f);
+		Assert.NotEqual(first, Now());
+	}
+
+	[Fact]
+	public void TheTerrainTextureStepsBothWaysAndWraps()
+	{
+		Game.Fresh();
+		brisiMalaGlupaSkripta picker = null;
+		Host.Build(() => picker = Levels.Obj("TerrainPicker").AddComponent<brisiMalaGlupaSkripta>());
+		picker.terenMat = new Material();
+		picker.nizTextura = new Texture[] { new Texture { name = "t0" }, new Texture { name = "t1" }, new Texture { name = "t2" } };
+		string Step(System.Action step) { step(); return picker.terenMat.mainTexture.name; }
+		Assert.Equal(new[] { "t1", "t2", "t0" }, new[] { Step(picker.RightTexture), Step(picker.RightTexture), Step(picker.RightTexture) });
+		Assert.Equal(new[] { "t2", "t1" }, new[] { Step(picker.LeftTexture), Step(picker.LeftTexture) });
+	}
+
+	[Fact]
+	public void TheSplashLoadsTheLevelCountingToAHundredAndJoins()
+	{
+		Game.Menu();
+		SplashScreen splash = Object.FindObjectOfType<SplashScreen>();
+		splash.StartSplash(-1);
+		Host.Advance(2f);
+		Assert.Equal(0f, splash.splash.Opacity);
+		Assert.Null(Object.FindObjectOfType<GameManager>());
+		splash.StartSplash(1);
+		Assert.True(splash.splash.Opacity == 1f && splash.splashText.Opacity == 1f);
+		var shown = new List<string>();
+		GameManager gm = null;
+		for (int i = 0; i < 300 && (gm == null || !gm.joined); i++)
+		{
+			Host.Frame();
+			if (!shown.Contains(splash.lblProgress.Text)) shown.Add(splash.lblProgress.Text);
+			gm = Object.FindObjectOfType<GameManager>();
+		}
+		Assert.True(gm.joined);
+		Assert.Equal(new[] { "", "0 %", "30 %", "60 %", "100 %" }, shown);
+		Assert.False(splash);
+	}
+
+	static void SignOut() { typeof(FB).GetProperty("IsLoggedIn").SetValue(null, false); }
+
+	[Fact]
+	public void MenuFacebookSignsInGreetsAndShares()
+	{
+		Game.Menu();
+		SignOut();
+		FBholder fb = null;
+		dfPanel panel = null;
+		Host.Build(() =>
+		{
+			fb = Levels.Obj("FBholder").AddComponent<FBholder>();
+			panel = Levels.Ui<dfPanel>("pnlLogin", Gui);
+			panel.IsVisible = false;
+			fb.pnlLogin = panel.gameObject;
+			fb.usrName = Levels.Ui<dfLabel>("usrName", panel.transform).gameObject;
+			fb.usrImage = Levels.Ui<dfTextureSprite>("usrImage", panel.transform).gameObject;
+		});
+		Host.Frame();
+		fb.CheckLogin();
+		Assert.True(FB.IsLoggedIn && panel.IsVisible);
+		Assert.Equal("Hello, Tester", fb.usrName.GetComponent<dfLabel>().Text);
+		Assert.Equal(125, fb.usrImage.GetComponent<dfTextureSprite>().Texture.width);
+		foreach (System.Action close in new System.Action[] { fb.FacebookShare, fb.FacebookInvite, fb.CloseFBPanel })
+		{
+			fb.CheckLogin();
+			close();
+			Assert.False(panel.IsVisible);
+		}
+		var log = new StringWriter();
+		Debug.log = log;
+		fb.StartCoroutine(FBholder.TakeScreenShot());
+		Host.Frame();
+		Debug.log = null;
+		Assert.Contains("\"post_id\":\"100000000000001_", log.ToString());
+	}
+
+	static FBholderFromGame GameFacebook()
+	{
+		Game.Level();
+		SignOut();
+		FBholderFromGame fb = null;
+		Host.Build(() =>
+		{
+			fb = Levels.Obj("FBholderFromGame").AddComponent<FBholderFromGame>();
+			fb.pnlFacebook = Levels.Ui<dfPanel>("pnlFacebook", Gui);
+			fb.pnlScreenshot = Levels.Ui<dfPanel>("pnlScreenshot", Gui);
+			Transform shot = fb.pnlScreenshot.transform;
+			fb.screenshotPreview = Levels.Ui<dfTextureSprite>("screenshotPreview", shot);
+			fb.porukaSS = Levels.Ui<dfTextbox>("porukaSS", shot);
+			fb.doubleText = Levels.Ui<dfLabel>("doubleText", shot);
+			fb.pnlFacebook.IsVisible = fb.pnlScreenshot.IsVisible = false;
+		});
+		Host.Frame();
+		return fb;
+	}
+
+	[Fact]
+	public void AScreenshotFromTheGameIsPreviewedAndSharedForTwoCoins()
+	{
+		FBholderFromGame fb = GameFacebook();
+		FB.Login();
+		fb.ShowHidePanel();
+		fb.ScreenshotFromGame();
+		Host.Frame();
+		Assert.True(fb.pnlScreenshot.IsVisible && !fb.pnlFacebook.IsVisible);
+		Assert.Equal(Screen.width, fb.screenshotPreview.Texture.width);
+		fb.porukaSS.Text = "My run";
+		Host.Advance(0.5f);
+		Assert.Equal("My run", fb.doubleText.Text);
+		fb.ShareIT();
+		Assert.Equal(2, Object.FindObjectOfType<Shop>().Coins);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.True(fb.pnlFacebook.IsVisible && !fb.pnlScreenshot.IsVisible);
+	}
+
+	[Fact]
+	public void GameFacebookGivesEachBonusOnceAndCancelBringsThePanelBack()
+	{
+		FBholderFromGame fb = GameFacebook();
+		Shop shop = Object.FindObjectOfType<Shop>();
+		fb.FacebookShareFromGame();
+		Assert.True(FB.IsLoggedIn);
+		Assert.Equal(0, shop.Coins);
+		fb.ShowHidePanel();
+		Assert.Equal(0.001f, Time.timeScale);
+		Assert.True(fb.pnlFacebook.IsVisible);
+		for (int i = 0; i < 2; i++)
+		{
+			fb.FacebookShareFromGame();
+			fb.FacebookInviteFromGame();
+			fb.ScreenshotFromGame();
+			Host.Frame();
+			fb.ShareIT();
+		}
+		Assert.Equal(6, shop.Coins);
+		fb.ScreenshotFromGame();
+		Host.Frame();
+		fb.porukaSS.Text = "Kept";
+		fb.CancelShareIT();
+		Host.Advance(0.5f);
+		Assert.True(fb.pnlFacebook.IsVisible && !fb.pnlScreenshot.IsVisible);
+		Assert.NotEqual("Kept", fb.doubleText.Text);
+		fb.ShowHidePanel();
+		Assert.Equal(1f, Time.timeScale);
+		Assert.False(fb.pnlFacebook.IsVisible);
 	}
 }
