@@ -60,6 +60,7 @@ public static class Levels
 		splash.splashText = Ui<dfLabel>("splashText", splashParent);
 		splash.lblProgress = Ui<dfLabel>("lblProgress", splashParent);
 		splash.splash = Ui<dfTextureSprite>("splash", splashParent);
+		splash.splashText.Opacity = splash.splash.Opacity = 0f;
 	}
 
 	/// Level 1: the game manager with every control and object its inspector names, the rooms,
@@ -159,6 +160,8 @@ public static class Levels
 		anim.avatar = Obj("avatar", player.transform);
 		anim.avatar.AddComponent<Animation>();
 		Obj("avatar", Obj("model", anim.avatar.transform).transform).AddComponent<SkinnedMeshRenderer>();
+		Obj("avatar", anim.avatar.transform).AddComponent<SkinnedMeshRenderer>();
+		camera.transform.SetAsLastSibling();
 		anim.avatarFPS = Obj("avatarFPS", camera.transform);
 		anim.avatarFPS.AddComponent<Animation>();
 		Obj("Avatar_FPS", anim.avatarFPS.transform).AddComponent<SkinnedMeshRenderer>();
