@@ -1409,7 +1409,7 @@ public class GameManager : MonoBehaviour
 	
 	private void ClearDeathMatch()
 	{
-		if(player.Parent == spnlDeathMatch)
+		if(player != null && player.Parent == spnlDeathMatch)
 		{
 			spnlDeathMatch.RemoveControl(player);
 			Destroy(player.gameObject);
