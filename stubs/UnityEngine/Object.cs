@@ -12,7 +12,7 @@ namespace UnityEngine
 		static int nextId = 1;
 		readonly int id = nextId++;
 		internal bool destroyed;
-		public string name = "";
+		public virtual string name { get; set; } = "";
 
 		public int GetInstanceID() { return id; }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
@@ -166,6 +166,8 @@ namespace UnityEngine
 	{
 		GameObject owner;
 		internal virtual void Attach(GameObject go) { owner = go; name = go.name; }
+		/// A component's name is its object's name.
+		public override string name { get { return owner is null ? base.name : owner.name; } set { if (owner is null) base.name = value; else owner.name = value; } }
 		public GameObject gameObject { get { return owner; } }
 		public Transform transform { get { return owner.transform; } }
 		public string tag { get { return owner.tag; } set { owner.tag = value; } }
