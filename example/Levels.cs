@@ -116,8 +116,8 @@ public static class Levels
 		gm.btnCoins.gameObject.AddComponent<dfTweenFloat>();
 		gm.pnlGlobalNotification.gameObject.AddComponent<dfTweenFloat>();
 		gm.pnlBigNotification.gameObject.AddComponent<dfTweenFloat>();
-		gm.playerInTeam.gameObject.AddComponent<Drag_PlayerLabel>();
-		Ui<dfLabel>("lblName", gm.playerInTeam.transform);
+		gm.playerInTeam.gameObject.AddComponent<Drag_PlayerLabel>()._label = Ui<dfLabel>("lblName", gm.playerInTeam.transform);
+		Ui<dfLabel>("lblDragCursor", gui).gameObject.AddComponent<Drag_Cursor>();
 		for (int side = 0; side < 8; side++) Ui<dfTweenFloat>("hit" + side, gm.pnlHitted.transform).gameObject.AddComponent<ShowHit>().side = side;
 		Obj("Sky").AddComponent<SpinAround>();
 		for (int i = 0; i < 2; i++) Obj("shopModel" + i, null, "ShopModels");
@@ -138,6 +138,7 @@ public static class Levels
 	static GameObject Player(string name, bool networked)
 	{
 		GameObject player = Obj(name, null, "Player");
+		GameObject avatar = Obj("avatar", player.transform);
 		player.AddComponent<CharacterController>();
 		player.AddComponent<BoxCollider>().size = new Vector3(1f, 2f, 1f);
 		player.AddComponent<CharacterMotorCS>();
@@ -146,8 +147,9 @@ public static class Levels
 		if (networked)
 		{
 			player.AddComponent<NetworkView>();
-			player.AddComponent<RadarMarker>();
+			player.AddComponent<RadarMarker>().label = Ui<dfLabel>("lblRadarName", player.transform);
 			player.AddComponent<HealthAndDamage>();
+			player.AddComponent<MovementUpdate>();
 		}
 		else player.AddComponent<PlayerHealth>();
 		player.AddComponent<WeaponAudio>();
@@ -156,9 +158,9 @@ public static class Levels
 		camera.AddComponent<AudioSource>();
 		camera.AddComponent<CameraAudio>();
 		AnimationController anim = player.AddComponent<AnimationController>();
-		anim.avatar = Obj("avatar", player.transform);
+		anim.avatar = avatar;
 		anim.avatar.AddComponent<Animation>();
-		Obj("avatar", Obj("model", anim.avatar.transform).transform).AddComponent<SkinnedMeshRenderer>();
+		Obj("avatar", anim.avatar.transform).AddComponent<SkinnedMeshRenderer>();
 		anim.avatarFPS = Obj("avatarFPS", camera.transform);
 		anim.avatarFPS.AddComponent<Animation>();
 		Obj("Avatar_FPS", anim.avatarFPS.transform).AddComponent<SkinnedMeshRenderer>();
