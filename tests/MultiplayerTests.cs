@@ -74,6 +74,25 @@ public class MultiplayerTests
 	}
 
 	[Fact]
+	public void AClientJoiningAListedRoomIsListedByTheServerAndReachesTheTeamPanel()
+	{
+		GameManager gm = Server(false);
+		MasterServer.RegisterHost("BlockShooter3d", "Ana's room");
+		Network.Disconnect();
+		Host.Frame();
+		gm.pnlTeam.GetComponent<dfPanel>().IsVisible = false;
+		gm.gameObject.AddComponent<GUIMain>();
+		Lobby("tabla 1 Global");
+		Host.Advance(2.6f);
+		Host.Click("Ana's room");
+		Host.Frame();
+		Host.Frame();
+		Assert.True(Network.isClient);
+		Assert.Contains(Db.PlayerList, p => p.networkPlayer == 1);
+		Assert.True(Shown(gm.pnlTeam));
+	}
+
+	[Fact]
 	public void RoomsShowAfterThePollAndThePasswordPageNeedsAPassword()
 	{
 		GameManager gm = Game.Level();

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's networking, WWW and immediate-mode GUI. One peer, on this machine:
-// RPCs to All or Server run here at once, Others reach nobody; the master server lists the hosts
-// registered in this process; WWW makes real HTTP requests.
+// RPCs to All or Server run here at once (the server's side runs here), Others reach nobody; the
+// master server keeps listing the hosts registered in this process, so this process can join its own
+// room as a client; WWW makes real HTTP requests.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -36,7 +37,7 @@ namespace UnityEngine
 		/// Runs the [RPC] method on this object's scripts here for All and Server; Others reach nobody.
 		public void RPC(string name, RPCMode mode, params object[] args)
 		{
-			if (mode == RPCMode.Others || mode == RPCMode.OthersBuffered || (mode == RPCMode.Server && !Network.isServer)) return;
+			if (mode == RPCMode.Others || mode == RPCMode.OthersBuffered) return;
 			foreach (MonoBehaviour mb in gameObject.GetComponents<MonoBehaviour>())
 			{
 				MethodInfo m = null;
@@ -95,7 +96,6 @@ namespace UnityEngine
 		public static void Disconnect(int timeout)
 		{
 			if (peerType == NetworkPeerType.Disconnected) return;
-			if (isServer) MasterServer.hosts.RemoveAll(h => h.port == port);
 			peerType = NetworkPeerType.Disconnected; player = new NetworkPlayer(0);
 			Host.Broadcast("OnDisconnectedFromServer", NetworkDisconnection.Disconnected);
 		}
