@@ -245,7 +245,7 @@ public class EnemyAI : MonoBehaviour {
 	private IEnumerator LookingForPlayer () {
 		while (!destroyed) {
 
-			Ray ray = new Ray(transform.position, player.position);
+			Ray ray = new Ray(transform.position, player.position - transform.position);
 		
 			// Any hit within chaseRange sets haveTarget; only Update clears it. The loop polls
 			// every 0.01 s and ends once destroyed.

@@ -77,23 +77,23 @@ namespace UnityEngine
 		}
 		internal static void AtEndOfFrame(Action action) { if (inFrame) endOfFrame.Add(action); else action(); }
 
-		static IEnumerable<MonoBehaviour> Live()
+		static IEnumerable<Behaviour> Live()
 		{
 			foreach (GameObject go in Scene.objects.ToArray())
 				if (go.activeInHierarchy)
-					foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
+					foreach (Behaviour mb in go.GetComponents<Behaviour>())
 						if (mb.awoken) yield return mb;
 		}
-		static void CallAll(string method)
+		static void CallAll(string method, Behaviour[] live = null)
 		{
-			foreach (MonoBehaviour mb in Live().ToArray())
+			foreach (Behaviour mb in live ?? Live().ToArray())
 				if (!mb.destroyed && mb.enabled && mb.gameObject.activeInHierarchy) Scene.Call(mb, method);
 		}
 
 		/// Sends an engine message (OnServerInitialized, OnConnectedToServer...) to every script that has it.
 		public static void Broadcast(string message, params object[] args)
 		{
-			foreach (MonoBehaviour mb in Live().ToArray()) if (!mb.destroyed) Scene.Call(mb, message, args);
+			foreach (Behaviour mb in Live().ToArray()) if (!mb.destroyed) Scene.Call(mb, message, args);
 		}
 
 		/// Delivers a trigger message between two objects, to the scripts of both, as the physics engine does.
@@ -129,16 +129,17 @@ namespace UnityEngine
 			Time.unscaledDeltaTime = dt;
 			float scaled = dt * Time.timeScale;
 			fixedLeft += scaled;
+			Behaviour[] fixedLive = Live().Where(b => Scene.Method(b.GetType(), "FixedUpdate", 0) != null).ToArray();
 			while (fixedLeft >= Time.fixedDeltaTime - 1e-6f && Time.fixedDeltaTime > 0f)
 			{
 				fixedLeft -= Time.fixedDeltaTime;
 				Time.deltaTime = Time.fixedDeltaTime;
 				Time.fixedTime += Time.fixedDeltaTime;
-				CallAll("FixedUpdate");
+				CallAll("FixedUpdate", fixedLive);
 			}
 			Time.deltaTime = scaled;
 			Time.time += scaled;
-			foreach (MonoBehaviour mb in Live().ToArray())
+			foreach (Behaviour mb in Live().ToArray())
 				if (!mb.started && !mb.destroyed && mb.enabled && mb.gameObject.activeInHierarchy) { mb.started = true; Scene.Call(mb, "Start"); }
 			CallAll("Update");
 			foreach (Timer t in timers.ToArray())
