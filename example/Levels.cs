@@ -19,6 +19,10 @@ public static class Levels
 		Host.Prefab("SinglePlayer/PlayerMaze", () => Player("PlayerMaze", false));
 		Host.Prefab("Multiplayer/Player", () => Player("Player", true));
 		Host.Prefab("prefabs/RIP", () => new GameObject("RIP"));
+		Host.Prefab("prefabs/zombie", Monster);
+		Host.Prefab("prefabs/ProgressBar", () => { GameObject bar = Obj("ProgressBar"); bar.AddComponent<dfProgressBar>(); bar.AddComponent<dfFollowObject>(); return bar; });
+		foreach (string pickUp in new[] { "BulletSuplements", "CoinSuplements" })
+			Host.Prefab("prefabs/" + pickUp, () => { GameObject go = Obj(pickUp, null, pickUp); go.AddComponent<BoxCollider>().isTrigger = true; go.AddComponent<Supplement>(); return go; });
 	}
 
 	public static GameObject Obj(string name, Transform parent = null, string tag = null, Vector3 position = default)
@@ -99,8 +103,9 @@ public static class Levels
 		}
 		gm.decal8Materials = new[] { new Material { name = "decal8" } };
 		gm.graphites = new[] { new Material { name = "graphite0" }, new Material { name = "graphite1" } };
-		gm.monsters = new GameObject[0];
-		gm.suplements = new GameObject[0];
+		gm.progressBar = (GameObject)Resources.Load("prefabs/ProgressBar");
+		gm.monsters = new[] { (GameObject)Resources.Load("prefabs/zombie") };
+		gm.suplements = new[] { (GameObject)Resources.Load("prefabs/BulletSuplements"), (GameObject)Resources.Load("prefabs/CoinSuplements") };
 		foreach (FieldInfo f in typeof(GameManager).GetFields(BindingFlags.Public | BindingFlags.Instance))
 		{
 			if (f.GetValue(gm) != null) continue;
@@ -132,6 +137,32 @@ public static class Levels
 		lava.AddComponent<AudioSource>().clip = (AudioClip)Resources.Load("Audio/muzika/lava");
 		lava.AddComponent<LavaDeath>();
 		Obj("finish_collider", null, null, new Vector3(0f, 0f, 700f)).AddComponent<BoxCollider>().isTrigger = true;
+
+		// A monster generator with its two patrol spots, and a pick-up generator with its trigger zone.
+		Transform monsters = Obj("EnemyGenerator", null, null, new Vector3(0f, 0f, 40f)).transform;
+		monsters.gameObject.AddComponent<EnemyGenerator>();
+		Obj("spot1", monsters, null, new Vector3(-6f, 0f, 40f));
+		Obj("spot2", monsters, null, new Vector3(6f, 0f, 40f));
+		Obj("EnemyGeneratorChild", monsters, null, monsters.position).AddComponent<EnemyGeneratorChild>();
+		GameObject pickUps = Obj("SuplementsGenerator", null, null, new Vector3(12f, 0f, 60f));
+		pickUps.AddComponent<SuplementsGenerator>();
+		GameObject zone = Obj("SuplementsGeneratorChild", pickUps.transform, null, pickUps.transform.position);
+		zone.AddComponent<BoxCollider>().isTrigger = true;
+		zone.AddComponent<SuplementsGeneratorChild>();
+	}
+
+	/// A monster as the "Monsters" pool spawns it: collider, sound, animation, agent, health, AI and its skinned mesh.
+	static GameObject Monster()
+	{
+		GameObject monster = Obj("zombie", null, "Enemy");
+		monster.AddComponent<BoxCollider>().size = new Vector3(1f, 2f, 1f);
+		monster.AddComponent<AudioSource>();
+		monster.AddComponent<Animation>();
+		monster.AddComponent<NavMeshAgent>();
+		monster.AddComponent<EnemyHp>();
+		monster.AddComponent<EnemyAI>();
+		Obj("zombi001", monster.transform).AddComponent<SkinnedMeshRenderer>();
+		return monster;
 	}
 
 	/// The player: the single-player "PlayerMaze", or the networked "Player" of the multiplayer games.
