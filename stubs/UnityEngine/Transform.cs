@@ -50,7 +50,7 @@ namespace UnityEngine
 			Transform t = this;
 			foreach (string part in path.Split('/'))
 			{
-				t = t.children.FirstOrDefault(c => c.name == part);
+				t = t.children.FirstOrDefault(c => c.gameObject.name == part);
 				if (t == null) return null;
 			}
 			return t;
