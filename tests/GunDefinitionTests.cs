@@ -64,4 +64,21 @@ public class GunDefinitionTests
 		Assert.Equal(10, awp.BulletsMax);
 		Assert.True(GunDefinition.FindByName("Knife").Activate);
 	}
+
+	[Fact]
+	public void AddKlipToAllRefillsLockedReservesAndUpgradeLevelZeroKeepsTheLevel()
+	{
+		GunDefinition ak = GunDefinition.FindByName("AK47"), knife = GunDefinition.FindByName("Knife");
+		ak.BulletsMax = 0;
+		knife.BulletsMax = 0;
+		GunDefinition.AddKlipToAll();
+		Assert.Equal(35, ak.BulletsMax);
+		Assert.Equal(0, knife.BulletsMax);
+		GunDefinition.UpgradeByName("AK47", 2);
+		GunDefinition.UpgradeByName("AK47", 0);
+		Assert.Equal(2, ak.GunLevel);
+		Assert.Equal(new[] { 24, 30, 30 }, new[] { ak.Cost, ak.BulletsMax, ak.BulletsNow });
+		GunDefinition.UpgradeByName("Nothing", 1);
+		Assert.Throws<System.NullReferenceException>(() => GunDefinition.AddKlip("Nothing", 2));
+	}
 }
