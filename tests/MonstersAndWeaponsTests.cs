@@ -146,6 +146,10 @@ public class MonstersAndWeaponsTests
 		Assert.False(hp.GetComponent<EnemyAI>().destroyed);
 		Assert.True(hp.GetComponentInChildren<SkinnedMeshRenderer>().enabled);
 		Assert.Equal(1f, hp.animation["Death"].speed);
+		hp.DeathByLava();
+		Host.Advance(1.2f);
+		Assert.False(hp.gameObject.activeSelf);
+		Assert.Equal(kills + 2, gm.MonsterKills);
 	}
 
 	[Fact]
