@@ -419,6 +419,9 @@ public class LevelTests
 		Assert.Equal(gm.bars, Enumerable.Range(0, 4).Select(i => gm.EnableProgresBar(Player)));
 		Assert.Same(gm.MainCamera, gm.bars[3].GetComponent<FollowObject>().mainCamera);
 		Assert.Null(gm.EnableProgresBar(Player));
+		gm.bars[0].GetComponent<FollowObject>().attach = Levels.Obj("ahead", null, null, gm.MainCamera.transform.position + gm.MainCamera.transform.forward * 10f);
+		Host.Frame();
+		Assert.Equal(new Vector3(Screen.width / 2, Screen.height / 2, 0f), gm.bars[0].GetComponent<dfControl>().RelativePosition);
 	}
 
 	[Fact]
