@@ -144,7 +144,7 @@ public static class Levels
 		monsters.gameObject.AddComponent<EnemyGenerator>();
 		Obj("spot1", monsters, null, new Vector3(-6f, 0f, 40f));
 		Obj("spot2", monsters, null, new Vector3(6f, 0f, 40f));
-		Obj("EnemyGeneratorChild", monsters, null, monsters.position).AddComponent<EnemyGeneratorChild>();
+		Obj("EnemyGeneratorChild", monsters, null, monsters.position).AddComponent<EnemyGeneratorChild>().gameObject.AddComponent<BoxCollider>().isTrigger = true;
 		GameObject pickUps = Obj("SuplementsGenerator", null, null, new Vector3(12f, 0f, 60f));
 		pickUps.AddComponent<SuplementsGenerator>();
 		GameObject zone = Obj("SuplementsGeneratorChild", pickUps.transform, null, pickUps.transform.position);

@@ -14,4 +14,10 @@ public class EnemyGeneratorChild : MonoBehaviour {
 			enemyGen = transform.parent.GetComponent<EnemyGenerator>();
 			gManager = (GameManager)FindObjectOfType(typeof(GameManager));
 		}
+	
+		// A player entering the zone spawns the generator's monsters, unless they came less than 120 s ago.
+		void OnTriggerEnter(Collider other){
+			if(other.tag == "Player" && !enemyGen.cantRespawn)
+				enemyGen.SpawnMonster();
+		}
 }

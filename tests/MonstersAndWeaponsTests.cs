@@ -8,7 +8,7 @@ public class MonstersAndWeaponsTests
 	static EnemyAI[] Spawn(out EnemyGenerator gen)
 	{
 		gen = Object.FindObjectOfType<EnemyGenerator>();
-		gen.SpawnMonster();
+		Host.Enter(Object.FindObjectOfType<EnemyGeneratorChild>().gameObject, Helpers.GetShooter());
 		return Object.FindObjectsOfType<EnemyAI>();
 	}
 
@@ -52,9 +52,10 @@ public class MonstersAndWeaponsTests
 		Assert.Same(gen, Object.FindObjectOfType<EnemyGeneratorChild>().enemyGen);
 		Assert.True(gen.cantRespawn);
 		Host.Advance(119.5f, 0.5f);
-		Assert.True(gen.cantRespawn);
+		Assert.Equal(2, Spawn(out gen).Length);
 		Host.Advance(1f, 0.5f);
 		Assert.False(gen.cantRespawn);
+		Assert.Equal(4, Spawn(out gen).Length);
 	}
 
 	[Fact]
