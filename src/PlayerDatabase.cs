@@ -43,11 +43,7 @@ public class PlayerDatabase : MonoBehaviour
 	public void TellServerIJoined(GameManager gManager, string name, int team, int skin)
 	{
 		gameManager = gManager;
-		// The server does not send an RPC to itself: it runs its side here.
-		if(Network.isServer)
-			AddPlayerOnServer(name, MyNetworkPlayer, team, skin);
-		else
-			networkView.RPC("AddPlayerOnServer", RPCMode.Server, name, MyNetworkPlayer, team, skin);
+		networkView.RPC("AddPlayerOnServer", RPCMode.Server, name, MyNetworkPlayer, team, skin);
 	}
 	
 	/// <summary>
