@@ -7,7 +7,8 @@ using UnityEngine;
 
 public static class Levels
 {
-	public const string GameLevelName = "ParkourCube";
+	/// The rooms in course order, as GameManager.FindAllRooms looks them up.
+	public static readonly string[] Rooms = { "B01", "11", "08", "15", "17", "B07", "B08", "18", "14", "07", "10", "B02", "B03_anim", "06", "05", "13", "16", "B09_anim", "B10", "09", "12", "03", "04", "B04_anim", "B05", "02", "01", "B13", "B14", "B11_anim", "B12", "B15", "B16", "B17", "B18", "B06" };
 
 	/// Registers the build settings' levels, the prefabs and what kind of asset each Resources folder holds.
 	public static void Register()
@@ -15,7 +16,7 @@ public static class Levels
 		Host.Kind("Audio/", typeof(AudioClip));
 		Host.Kind("avatar i teksture/", typeof(Material));
 		Host.Level(0, "MainMenu", Menu);
-		Host.Level(1, GameLevelName, Game);
+		Host.Level(1, "Maze", Game);
 		Host.Prefab("SinglePlayer/PlayerMaze", () => Player("PlayerMaze", false));
 		Host.Prefab("Multiplayer/Player", () => Player("Player", true));
 		Host.Prefab("prefabs/RIP", () => new GameObject("RIP"));
@@ -128,7 +129,7 @@ public static class Levels
 		Obj("Sky").AddComponent<SpinAround>();
 		for (int i = 0; i < 2; i++) Obj("shopModel" + i, null, "ShopModels");
 
-		for (int i = 0; i < 36; i++) Obj("Parent" + i, null, null, new Vector3(0f, 0f, i * 20f));
+		for (int i = 0; i < Rooms.Length; i++) Obj(Rooms[i], null, null, new Vector3(0f, 0f, i * 20f));
 		Obj("finishHere", null, null, new Vector3(0f, 0f, 700f));
 		Obj("lookatCube", null, null, new Vector3(0f, 0f, 710f));
 		Obj("refCubeLeft", null, null, new Vector3(-20f, 0f, 710f));

@@ -261,7 +261,7 @@ public class LevelTests
 		Host.Advance(2f);
 		Vector3 cube = GameObject.Find("lookatCube").transform.position;
 		gm.GameOverScreen();
-		Assert.NotNull(GameObject.Find("Parent20"));
+		Assert.NotNull(GameObject.Find(Levels.Rooms[20]));
 		Assert.Null(GameObject.Find("finishHere"));
 		Host.Advance(8f);
 		Assert.False(gm.pnlGameOver.IsVisible);
@@ -363,7 +363,7 @@ public class LevelTests
 	public void OnlyTheThreeRoomsAroundThePlayerStayActive()
 	{
 		Game.Level();
-		GameObject[] rooms = Enumerable.Range(0, 36).Select(i => GameObject.Find("Parent" + i)).ToArray();
+		GameObject[] rooms = Levels.Rooms.Select(GameObject.Find).ToArray();
 		System.Func<int[]> active = () => Enumerable.Range(0, 36).Where(i => rooms[i].activeSelf).ToArray();
 		Host.Advance(1f);
 		Assert.Equal(new[] { 0, 1, 2 }, active());
