@@ -50,6 +50,7 @@ public class LevelTests
 		Assert.Equal(gm.blueSpawns, gm.blueSpawns.GetChild(0).parent);
 		Assert.Contains(player.transform.position.x, new[] { 0f, 2f, 4f });
 		Assert.Same(player.transform.FindChild("Main Camera").GetComponent<Camera>(), gm.MainCamera);
+		Assert.True(Screen.lockCursor);
 	}
 
 	[Fact]
@@ -234,6 +235,7 @@ public class LevelTests
 		Assert.EndsWith("for the first time, he did it in \n \n00:01:05", FinishText);
 		Assert.Equal(1f, PlayerPrefs.GetFloat("ParcourTime"));
 		Assert.Equal(new[] { "tarataaa", "puf" }, gm.MainCamera.audio.Played);
+		Assert.False(Screen.lockCursor);
 		gm.OpenExitOrRestartAfterFinish();
 		Assert.True(gm.pnlgameFinishedP2.IsVisible);
 		Assert.False(GameObject.Find("pnlGameFinished").GetComponent<dfPanel>().IsVisible);

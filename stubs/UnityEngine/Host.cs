@@ -66,6 +66,7 @@ namespace UnityEngine
 			levels.Clear(); levelNames.Clear(); assets.Clear(); kinds.Clear();
 			Time.Reset(); Input.Reset(); PlayerPrefs.DeleteAll(); Network.Reset(); Application.Reset();
 			fixedLeft = 0f;
+			Screen.lockCursor = false;
 		}
 
 		internal static Timer Queue(float delay, Action action, float repeat = -1f, string name = null)
