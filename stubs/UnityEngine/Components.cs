@@ -13,10 +13,8 @@ namespace UnityEngine
 	public class AnimationState
 	{
 		public string name;
-		public float speed = 1f, time, length = 1f, weight = 1f;
+		public float speed = 1f, time, length = 1f;
 		public bool enabled;
-		public AnimationClip clip;
-		public float normalizedTime { get { return length > 0f ? time / length : 0f; } set { time = value * length; } }
 	}
 
 	/// Legacy animation: clips by name; a playing state's time advances each frame until its length.
@@ -24,7 +22,6 @@ namespace UnityEngine
 	{
 		Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 		public AnimationClip clip;
-		public bool playAutomatically = true;
 
 		public AnimationState this[string name]
 		{
@@ -34,7 +31,6 @@ namespace UnityEngine
 				return s;
 			}
 		}
-		public void AddClip(AnimationClip clip, string name) { this[name].clip = clip; this[name].length = clip.length; }
 		public bool Play() { return Play(clip != null ? clip.name : states.Keys.FirstOrDefault() ?? "default"); }
 		public bool Play(string name)
 		{
@@ -45,7 +41,6 @@ namespace UnityEngine
 			return true;
 		}
 		public void CrossFade(string name) { Play(name); }
-		public void CrossFade(string name, float fadeLength) { Play(name); }
 		public void Stop() { foreach (AnimationState s in states.Values) s.enabled = false; }
 		public void Stop(string name) { if (states.TryGetValue(name, out AnimationState s)) s.enabled = false; }
 		public bool IsPlaying(string name) { return states.TryGetValue(name, out AnimationState s) && s.enabled; }
@@ -83,11 +78,9 @@ namespace UnityEngine
 		bool playing;
 		public bool isPlaying { get { return playing; } }
 		public void Play() { if (clip == null) return; playing = true; time = 0f; Played.Add(clip.name); }
-		public void Play(ulong delay) { Play(); }
 		public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
 		public void PlayOneShot(AudioClip clip, float volumeScale) { if (clip != null) Played.Add(clip.name); }
 		public void Stop() { playing = false; }
-		public void Pause() { playing = false; }
 		void Update()
 		{
 			if (!playing || clip == null) return;
@@ -114,10 +107,7 @@ namespace UnityEngine
 			for (int y = 0; y < (int)source.height && destY + y < height; y++)
 				for (int x = 0; x < (int)source.width && destX + x < width; x++) pixels[(destY + y) * width + destX + x] = Color.black;
 		}
-		public void SetPixel(int x, int y, Color c) { pixels[y * width + x] = c; }
-		public Color GetPixel(int x, int y) { return pixels[y * width + x]; }
 		public void Apply() { }
-		public bool LoadImage(byte[] data) { return data != null && data.Length > 0; }
 
 		/// A real PNG of its pixels (8-bit RGBA).
 		public byte[] EncodeToPNG()
@@ -161,27 +151,20 @@ namespace UnityEngine
 		}
 	}
 
-	public class Shader : Object { public static Shader Find(string name) { return new Shader { name = name }; } }
-
 	public class Material : Object
 	{
 		Dictionary<string, float> floats = new Dictionary<string, float>();
 		public Texture mainTexture;
 		public Color color = Color.white;
-		public Shader shader;
-		public Vector2 mainTextureOffset, mainTextureScale = Vector2.one;
 		public Material() { }
 		public Material(Material source) { name = source.name; mainTexture = source.mainTexture; color = source.color; floats = new Dictionary<string, float>(source.floats); }
 		public void SetFloat(string property, float value) { floats[property] = value; }
 		public float GetFloat(string property) { return floats.TryGetValue(property, out float v) ? v : 0f; }
-		public void SetColor(string property, Color value) { color = value; }
 	}
 
 	public class Mesh : Object
 	{
-		public Vector3[] vertices = new Vector3[0];
 		public Vector2[] uv = new Vector2[0];
-		public int[] triangles = new int[0];
 	}
 
 	public class MeshFilter : Component
@@ -195,17 +178,14 @@ namespace UnityEngine
 		public bool enabled = true;
 		public Material sharedMaterial;
 		public Material material { get { return sharedMaterial; } set { sharedMaterial = value; } }
-		public Material[] materials { get { return sharedMaterial == null ? new Material[0] : new[] { sharedMaterial }; } set { sharedMaterial = value.FirstOrDefault(); } }
 	}
 	public class MeshRenderer : Renderer { }
-	public class SkinnedMeshRenderer : Renderer { public Mesh sharedMesh; }
-	public class Light : Behaviour { public float intensity = 1f; public Color color = Color.white; }
+	public class SkinnedMeshRenderer : Renderer { }
 
 	/// A perspective camera over the screen: points project through its field of view.
 	public class Camera : Behaviour
 	{
-		public float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f, depth;
-		public int cullingMask = -1;
+		public float fieldOfView = 60f;
 		public static Camera main
 		{
 			get { return FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.tag == "MainCamera"); }
@@ -225,7 +205,6 @@ namespace UnityEngine
 			Vector3 dir = new Vector3(nx * Tan * Aspect, ny * Tan, 1f);
 			return new Ray(transform.position, transform.rotation * dir);
 		}
-		public Vector3 ScreenToWorldPoint(Vector3 screen) { return ScreenPointToRay(screen).GetPoint(screen.z); }
 	}
 
 	public struct Ray
@@ -258,37 +237,18 @@ namespace UnityEngine
 		internal override Vector3 Center { get { return center; } }
 		internal override Vector3 Size { get { return size; } }
 	}
-	public class SphereCollider : Collider
-	{
-		public Vector3 center;
-		public float radius = 0.5f;
-		internal override Vector3 Center { get { return center; } }
-		internal override Vector3 Size { get { return Vector3.one * radius * 2f; } }
-	}
-	public class CapsuleCollider : SphereCollider { public float height = 2f; }
-	public class MeshCollider : Collider { }
 
-	/// Moves its object as told; no collisions.
-	public class CharacterController : Collider
+		public class CharacterController : Collider
 	{
 		public Vector3 center;
-		public float radius = 0.5f, height = 2f, slopeLimit = 45f, stepOffset = 0.3f;
-		public bool isGrounded = true;
-		public Vector3 velocity { get; private set; }
+		public float radius = 0.5f, height = 2f;
 		internal override Vector3 Center { get { return center; } }
 		internal override Vector3 Size { get { return new Vector3(radius * 2f, height, radius * 2f); } }
-		public int Move(Vector3 motion) { transform.position += motion; velocity = Time.deltaTime > 0f ? motion / Time.deltaTime : Vector3.zero; return 0; }
-		public bool SimpleMove(Vector3 speed) { Move(speed * Time.deltaTime); return isGrounded; }
 	}
 
-	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
 	public class Rigidbody : Component
 	{
-		public bool useGravity = true, isKinematic;
-		public Vector3 velocity, angularVelocity;
-		public float mass = 1f, drag;
-		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
-		public void AddForce(Vector3 force, ForceMode mode) { velocity += mode == ForceMode.Impulse || mode == ForceMode.VelocityChange ? force / (mode == ForceMode.Impulse ? mass : 1f) : force * Time.deltaTime; }
+		public bool useGravity = true;
 	}
 
 	/// Rays against the active colliders as boxes around their objects: the nearest hit within the
@@ -337,16 +297,11 @@ namespace UnityEngine
 	/// Walks its object straight toward the destination each frame until stopped.
 	public class NavMeshAgent : Behaviour
 	{
-		public float speed = 3.5f, stoppingDistance, angularSpeed = 120f;
+		public float speed = 3.5f, stoppingDistance;
 		Vector3 target;
 		bool stopped = true;
 		public Vector3 destination { get { return target; } set { target = value; stopped = false; } }
-		public bool hasPath { get { return !stopped; } }
-		public float remainingDistance { get { return Vector3.Distance(transform.position, destination); } }
-		public bool SetDestination(Vector3 target) { destination = target; return true; }
-		public void Stop() { stopped = true; }
 		public void Stop(bool stopUpdates) { stopped = true; }
-		public void Resume() { stopped = false; }
 		void Update()
 		{
 			if (stopped) return;

@@ -13,9 +13,7 @@ namespace UnityEngine
 		public static int frameCount;
 		static float scale = 1f;
 		public static float timeScale { get { return scale; } set { scale = Math.Max(0f, value); } }
-		public static float timeSinceLevelLoad { get { return time - levelLoaded; } }
-		internal static float levelLoaded;
-		internal static void Reset() { time = deltaTime = fixedTime = unscaledDeltaTime = realtimeSinceStartup = levelLoaded = 0f; frameCount = 0; scale = 1f; fixedDeltaTime = 0.02f; }
+		internal static void Reset() { time = deltaTime = fixedTime = unscaledDeltaTime = realtimeSinceStartup = 0f; frameCount = 0; scale = 1f; fixedDeltaTime = 0.02f; }
 	}
 
 	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, WebGLPlayer }
@@ -32,11 +30,7 @@ namespace UnityEngine
 		public static int loadedLevel { get; private set; }
 		public static string loadedLevelName { get; private set; } = "";
 		public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
-		public static bool isEditor { get { return false; } }
 		public static bool isLoadingLevel { get; private set; }
-		public static string persistentDataPath = Path.Combine(Path.GetTempPath(), "unity-standin");
-		public static string dataPath { get { return persistentDataPath; } }
-		public static int levelCount { get { return Host.levels.Count; } }
 		internal static void Reset() { loadedLevel = 0; loadedLevelName = ""; isLoadingLevel = false; }
 
 		public static void LoadLevel(int index) { Host.AtEndOfFrame(() => Load(index)); }
@@ -64,22 +58,17 @@ namespace UnityEngine
 				if (go.transform.parent == null && !go.keepOnLoad) Scene.DestroyNow(go);
 			loadedLevel = index;
 			loadedLevelName = Host.levelNames.TryGetValue(index, out string n) ? n : "";
-			Time.levelLoaded = Time.time;
 			isLoadingLevel = false;
 			if (Host.levels.TryGetValue(index, out Action build)) Host.Build(build);
 			else Debug.LogError("Level " + index + " couldn't be loaded: it is not in the build settings");
-			Host.Broadcast("OnLevelWasLoaded", index);
 		}
-		public static void Quit() { }
-		public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
-		public static void CaptureScreenshot(string file) { }
 	}
 
 	public static class Screen
 	{
 		public static int width = 1024, height = 768;
-		public static bool lockCursor, showCursor = true;
-		public static int sleepTimeout;
+		public static bool lockCursor;
+
 	}
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
@@ -93,22 +82,14 @@ namespace UnityEngine
 		public TouchPhase phase { get; set; }
 	}
 
-	public enum KeyCode { None, Escape = 27, Space = 32, Return = 13, Mouse0 = 323, Mouse1 = 324 }
-
 	public static class Input
 	{
 		internal static Touch[] touchList = new Touch[0];
 		public static Vector3 mousePosition;
-		internal static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
 		public static Touch[] touches { get { return touchList; } }
 		public static int touchCount { get { return touchList.Length; } }
 		public static Touch GetTouch(int index) { return touchList[index]; }
-		public static bool GetKey(KeyCode key) { return keys.Contains(key); }
-		public static bool GetKeyDown(KeyCode key) { return keys.Contains(key); }
-		public static bool GetMouseButton(int button) { return false; }
-		public static bool GetMouseButtonDown(int button) { return false; }
-		public static float GetAxis(string axis) { return 0f; }
-		internal static void Reset() { touchList = new Touch[0]; mousePosition = Vector3.zero; keys.Clear(); }
+		internal static void Reset() { touchList = new Touch[0]; mousePosition = Vector3.zero; }
 	}
 
 	/// A real key/value store, kept for the process.
@@ -154,11 +135,6 @@ namespace UnityEngine
 		public static void Log(object message, Object context) { Log(message); }
 		public static void LogWarning(object message) { log?.WriteLine("Warning: " + message); }
 		public static void LogError(object message) { log?.WriteLine("Error: " + message); }
-		public static void LogException(Exception e) { log?.WriteLine(e); }
-		public static void DrawLine(Vector3 a, Vector3 b) { }
-		public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
-		public static void DrawRay(Vector3 a, Vector3 b) { }
-		public static void DrawRay(Vector3 a, Vector3 b, Color c) { }
 	}
 
 	public static class SystemInfo
@@ -171,12 +147,5 @@ namespace UnityEngine
 	public enum TextureFormat { Alpha8 = 1, ARGB4444, RGB24, RGBA32, ARGB32 }
 
 	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Method)] public sealed class RPC : Attribute { }
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute { public RequireComponent(Type type) { } }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menu) { } }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string text) { } }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string text) { } }
 }

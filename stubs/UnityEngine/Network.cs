@@ -27,8 +27,6 @@ namespace UnityEngine
 		public static bool operator !=(NetworkPlayer a, NetworkPlayer b) { return a.index != b.index; }
 	}
 
-	public struct NetworkMessageInfo { public NetworkPlayer sender; public double timestamp; }
-
 	public class NetworkView : Behaviour
 	{
 		internal int ownerIndex = Network.player.index;
@@ -45,8 +43,7 @@ namespace UnityEngine
 					m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
 						.FirstOrDefault(x => x.Name == name && x.GetCustomAttribute<RPC>() != null);
 				if (m == null) continue;
-				object[] pass = m.GetParameters().Length == args.Length + 1 ? args.Concat(new object[] { new NetworkMessageInfo { sender = Network.player } }).ToArray() : args;
-				m.Invoke(mb, pass);
+				m.Invoke(mb, args);
 			}
 		}
 		/// Hands the view to another peer, as when that peer instantiated the object.
@@ -137,7 +134,6 @@ namespace UnityEngine
 		public void AddField(string name, string value) { fields.Add(new KeyValuePair<string, string>(name, value)); }
 		public void AddField(string name, int value) { AddField(name, value.ToString()); }
 		public void AddBinaryData(string name, byte[] contents, string fileName = "", string mimeType = "") { files.Add((name, contents, fileName, mimeType)); }
-		public byte[] data { get { return System.Text.Encoding.UTF8.GetBytes(string.Join("&", fields.Select(f => WWW.EscapeURL(f.Key) + "=" + WWW.EscapeURL(f.Value)))); } }
 	}
 
 	/// A real HTTP request: GET, or POST with a form. Routes map a host named in a URL to another one
@@ -146,7 +142,7 @@ namespace UnityEngine
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(20) };
 		public static readonly Dictionary<string, string> routes = new Dictionary<string, string>();
-		readonly Task<(string text, byte[] bytes, string error)> request;
+		readonly Task<(string text, string error)> request;
 		public string url { get; private set; }
 
 		public WWW(string url) : this(url, (WWWForm)null) { }
@@ -165,37 +161,31 @@ namespace UnityEngine
 			}
 			request = Send(uri.Uri, content);
 		}
-		static async Task<(string, byte[], string)> Send(Uri uri, HttpContent content)
+		static async Task<(string, string)> Send(Uri uri, HttpContent content)
 		{
 			try
 			{
 				HttpResponseMessage r = content == null ? await client.GetAsync(uri) : await client.PostAsync(uri, content);
-				byte[] b = await r.Content.ReadAsByteArrayAsync();
-				return (System.Text.Encoding.UTF8.GetString(b), b, r.IsSuccessStatusCode ? null : ((int)r.StatusCode) + " " + r.ReasonPhrase);
+				return (await r.Content.ReadAsStringAsync(), r.IsSuccessStatusCode ? null : ((int)r.StatusCode) + " " + r.ReasonPhrase);
 			}
-			catch (Exception e) { return ("", new byte[0], e.Message); }
+			catch (Exception e) { return ("", e.Message); }
 		}
 		public bool isDone { get { return request.IsCompleted; } }
 		public string text { get { return request.Result.text; } }
-		public byte[] bytes { get { return request.Result.bytes; } }
 		public string error { get { return request.Result.error; } }
-		public Texture2D texture { get { return new Texture2D(4, 4); } }
 		public float progress { get { return isDone ? 1f : 0f; } }
 		public void Dispose() { }
 		public static string EscapeURL(string s) { return Uri.EscapeDataString(s ?? "").Replace("%20", "+"); }
-		public static string UnEscapeURL(string s) { return Uri.UnescapeDataString((s ?? "").Replace("+", " ")); }
 	}
 
-	public class GUIStyle { public TextAnchor alignment; public string name = ""; public int fontSize; }
-	public class GUISkin { public GUIStyle textField = new GUIStyle(), button = new GUIStyle(), label = new GUIStyle(); }
+	public class GUIStyle { public TextAnchor alignment; public string name = ""; }
+	public class GUISkin { public GUIStyle textField = new GUIStyle(); }
 
 	/// Immediate-mode GUI: what a pass draws is kept for the host; a button the host clicked returns true,
 	/// a text field returns what the host typed into it.
 	public static class GUI
 	{
 		public static GUISkin skin = new GUISkin();
-		public static Color color = Color.white;
-		public static bool enabled = true;
 		public static void Label(Rect position, string text) { Host.GuiLabels.Add(text); }
 		public static bool Button(Rect position, string text)
 		{
@@ -212,7 +202,6 @@ namespace UnityEngine
 			string t = Host.typed.Dequeue();
 			return t.Length > maxLength ? t.Substring(0, maxLength) : t;
 		}
-		public static void Box(Rect position, string text) { Host.GuiLabels.Add(text); }
 	}
 }
 
@@ -220,7 +209,6 @@ namespace UnityEngine.UI
 {
 	public class RawImage : Behaviour { public Texture texture; }
 	public class InputField : Behaviour { public string text = ""; }
-	public class Text : Behaviour { public string text = ""; }
 }
 
 namespace UnityEngine.EventSystems

@@ -15,7 +15,6 @@ namespace UnityEngine
 		string nameValue = "";
 		public virtual string name { get { return nameValue; } set { nameValue = value; } }
 
-		public int GetInstanceID() { return id; }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 		public override int GetHashCode() { return id; }
 		public override bool Equals(object other) { return ReferenceEquals(this, other) || (other == null && destroyed); }
@@ -31,10 +30,8 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object original) { return Scene.Clone(original, null, null); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Scene.Clone(original, position, rotation); }
-		public static T Instantiate<T>(T original) where T : Object { return (T)Scene.Clone(original, null, null); }
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
 		public static void Destroy(Object obj, float t) { if (!IsNull(obj)) Host.Queue(t, () => Scene.DestroyNow(obj)); }
-		public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Scene.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -113,12 +110,6 @@ namespace UnityEngine
 				if (includeInactive || go.activeInHierarchy) list.AddRange(go.GetComponents<T>());
 			return list.ToArray();
 		}
-		public T GetComponentInParent<T>() where T : class
-		{
-			for (Transform t = transform; t != null; t = t.parent) { T c = t.gameObject.GetComponent<T>(); if (c != null) return c; }
-			return null;
-		}
-		public bool CompareTag(string value) { return tag == value; }
 
 		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
@@ -131,10 +122,6 @@ namespace UnityEngine
 					received |= Scene.Call(mb, methodName, value == null ? new object[0] : new[] { value });
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			foreach (GameObject go in Scene.Tree(this).ToArray()) go.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
 		}
 
 		public static GameObject Find(string name)
@@ -151,7 +138,6 @@ namespace UnityEngine
 			return null;
 		}
 		public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 		public static GameObject[] FindGameObjectsWithTag(string tag) { return Scene.objects.Where(go => go.activeInHierarchy && go.tag == tag).ToArray(); }
 
 		public Camera camera { get { return GetComponent<Camera>(); } }
@@ -179,12 +165,9 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>() where T : class { return owner.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() where T : class { return owner.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : class { return owner.GetComponentsInChildren<T>(includeInactive); }
-		public T GetComponentInParent<T>() where T : class { return owner.GetComponentInParent<T>(); }
-		public bool CompareTag(string value) { return owner.tag == value; }
 		public void SendMessage(string methodName) { owner.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { owner.SendMessage(methodName, value); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { owner.SendMessage(methodName, value, options); }
-		public void BroadcastMessage(string methodName, object value = null) { owner.BroadcastMessage(methodName, value); }
 
 		public Camera camera { get { return owner.camera; } }
 		public Renderer renderer { get { return owner.renderer; } }
@@ -209,14 +192,12 @@ namespace UnityEngine
 				if (gameObject != null && gameObject.activeInHierarchy && awoken) Scene.Call(this, value ? "OnEnable" : "OnDisable");
 			}
 		}
-		public bool isActiveAndEnabled { get { return enabledValue && gameObject.activeInHierarchy; } }
 	}
 
 	public class MonoBehaviour : Behaviour
 	{
 		internal readonly List<Coroutine> coroutines = new List<Coroutine>();
 		internal readonly List<Host.Timer> invokes = new List<Host.Timer>();
-		public bool useGUILayout = true;
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Coroutine.Start(this, routine, null); }
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
@@ -246,8 +227,6 @@ namespace UnityEngine
 		}
 		public void CancelInvoke() { foreach (Host.Timer t in invokes) t.done = true; invokes.Clear(); }
 		public void CancelInvoke(string methodName) { foreach (Host.Timer t in invokes.Where(t => t.name == methodName)) t.done = true; invokes.RemoveAll(t => t.done); }
-		public bool IsInvoking(string methodName) { return invokes.Any(t => !t.done && t.name == methodName); }
-		public bool IsInvoking() { return invokes.Any(t => !t.done); }
 
 		public static void print(object message) { Debug.Log(message); }
 	}
@@ -255,7 +234,6 @@ namespace UnityEngine
 	public class YieldInstruction { }
 	public sealed class WaitForSeconds : YieldInstruction { internal readonly float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 
 	/// A running coroutine: the host resumes it each frame until its enumerator ends.
 	public sealed class Coroutine : YieldInstruction
