@@ -68,8 +68,8 @@ public static class Levels
 		splash.splashText.Opacity = splash.splash.Opacity = 0f;
 	}
 
-	/// Level 1: the game manager with every control and object its inspector names, the rooms,
-	/// spawn points, sky, lava, finish and checkpoint label.
+	/// Level 1: the game manager and its lobby, with every control and object its inspector names,
+	/// the rooms, spawn points, sky, lava, finish and checkpoint label.
 	static void Game()
 	{
 		Transform gui = Obj("UI Root", null, "Gui").transform;
@@ -77,7 +77,7 @@ public static class Levels
 		Obj("ServerCore", null, "ServerCore").AddComponent<NetworkView>().gameObject.AddComponent<PlayerDatabase>();
 		Obj("Shop").AddComponent<Shop>();
 		Ui<dfLabel>("lblCoins", gui).gameObject.AddComponent<CoinsControl>();
-		Ui<dfProgressBar>("Health", gui);
+		dfProgressBar health = Ui<dfProgressBar>("Health", gui);
 		Ui<dfLabel>("SaveLabel", gui).tag = "SaveLabel";
 		GameObject.FindGameObjectWithTag("SaveLabel").GetComponent<dfLabel>().IsVisible = false;
 		dfPanel finished = Ui<dfPanel>("pnlGameFinished", gui);
@@ -87,6 +87,11 @@ public static class Levels
 		GameObject managerObject = Obj("GameManager", null, "manager");
 		managerObject.AddComponent<NetworkView>();
 		GameManager gm = managerObject.AddComponent<GameManager>();
+		managerObject.AddComponent<GUIMain>();
+		gm.playerProgressBar = health;
+		Obj("ControlY").AddComponent<ControlY>();
+		gm.camOptions = Ui<dfSlider>("sldSensitivity", gui).gameObject.AddComponent<CameraOptions>();
+		gm.camOptions.controles = new[] { Ui<dfPanel>("pnlLook", gui).gameObject.AddComponent<CameraControl>() };
 		gm.mesec = Obj("Mesec");
 		gm.mesec.AddComponent<MeshRenderer>();
 		gm.dan = Obj("Dan");
@@ -116,7 +121,7 @@ public static class Levels
 			else if (typeof(dfControl).IsAssignableFrom(f.FieldType) || f.FieldType == typeof(dfTouchJoystick))
 				f.SetValue(gm, Obj(f.Name, gui).AddComponent(f.FieldType));
 		}
-		foreach (dfControl hidden in new dfControl[] { gm.pnlMenuOptions, gm.pnlShop, gm.pnlCoins, gm.pnlWarning, gm.pnlGlobalNotification, gm.pnlBigNotification, gm.pnlGameOver, gm.pnlgameFinishedP2, gm.pnlConfirmExit, gm.pnlLoading, gm.pnlTeam.GetComponent<dfPanel>(), gm.pnlDeathMatch.GetComponent<dfPanel>() })
+		foreach (dfControl hidden in new dfControl[] { gm.pnlMenuOptions, gm.pnlShop, gm.pnlCoins, gm.pnlWarning, gm.pnlGlobalNotification, gm.pnlBigNotification, gm.pnlGameOver, gm.pnlgameFinishedP2, gm.pnlConfirmExit, gm.pnlLoading, gm.pnlTeam.GetComponent<dfPanel>(), gm.pnlDeathMatch.GetComponent<dfPanel>(), gm.sniper })
 			hidden.IsVisible = false;
 		gm.btnFullHP.gameObject.AddComponent<dfTweenFloat>();
 		gm.btnCoins.gameObject.AddComponent<dfTweenFloat>();
@@ -185,7 +190,7 @@ public static class Levels
 			player.AddComponent<MovementUpdate>();
 		}
 		else player.AddComponent<PlayerHealth>();
-		player.AddComponent<WeaponAudio>();
+		player.AddComponent<WeaponAudio>().lastWeaponSound = "Glock";
 		GameObject camera = Obj("Main Camera", player.transform, "MainCamera", new Vector3(0f, 0.8f, 0f));
 		camera.AddComponent<Camera>();
 		camera.AddComponent<AudioSource>();

@@ -138,6 +138,7 @@ public class CameraAudioMainMenu : MonoBehaviour
         clips.Add(clip);
         effectSource.volume = soundEffects;
         effectSource.clip = clip;
+        PlayBackgroundMusicMain();
     }
 
     /// <summary>

@@ -142,6 +142,8 @@ public class EnemyHp : MonoBehaviour {
 			ProgressBar = progresBar.GetComponent<dfProgressBar> ();
 		}
 		Health = 100;
+		// A reused monster got no trigger exit while it was in the pool.
+		left = right = startedLavaCorutine = false;
 		// Undoes the reversed speed that MonsterDieing sets on the death clip.
 		animation ["Death"].speed = 1.0f;
 	}

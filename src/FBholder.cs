@@ -190,9 +190,14 @@ public class FBholder : MonoBehaviour
 		cAudio = FindObjectOfType (typeof(CameraAudio)) as CameraAudio;
 	}
 	
+	public void ScreenshotFromMenu()
+	{
+		StartCoroutine(TakeScreenShot());
+	}
+	
    /// <summary>
-   /// Static, so it has to be started through StartCoroutine on some MonoBehaviour. Waiting for end
-   /// of frame lets ReadPixels copy a fully rendered frame.
+   /// Static, so ScreenshotFromMenu starts it. Waiting for end of frame lets ReadPixels copy a
+   /// fully rendered frame.
    /// </summary>
    public static IEnumerator TakeScreenShot()
     {

@@ -27,13 +27,8 @@ public class GUIMain : MonoBehaviour {
 	private int buttonWidth = 100;
 	private int buttonHeight = 50;
 	
-	/// <summary>
-	/// The menu object survives scene loads, so this state and the running coroutines carry into
-	/// the game scene.
-	/// </summary>
 	void Awake ()
 	{
-		DontDestroyOnLoad (this);
 	}
 	
 	// Use this for initialization

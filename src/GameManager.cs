@@ -425,10 +425,11 @@ public class GameManager : MonoBehaviour
 	
 	/// <summary>
 	/// Sets the scene to night immediately, at brightness 0.6. Because Day is set to false here,
-	/// the day counter is not incremented.
+	/// the day counter is not incremented, and the first flip of DayLight is a sunrise.
 	/// </summary>
 	public void PostaviNoc()
 	{
+		sunrise = false;
 		for(int i = 0; i < decal8Materials.Length; ++i)
 			decal8Materials[i].SetFloat("_Brightness", 0.6f);
 		Day = false;
@@ -446,7 +447,7 @@ public class GameManager : MonoBehaviour
 			yield return new WaitForSeconds(10);
 			
 			// The thunder clip is chosen at random, but it only plays while Day is true.
-			int soundNumber = Helpers.RandomNumber(0,2);
+			int soundNumber = Helpers.RandomNumber(0,3);
 			string thunderSound = string.Empty;
 			switch(soundNumber)
 			{
@@ -665,6 +666,7 @@ public class GameManager : MonoBehaviour
 		int skinID = PlayerPrefs.GetInt("AvatarSkin");
 		if(pDatabase==null)
 			pDatabase = GameObject.FindGameObjectWithTag("ServerCore").GetComponent<PlayerDatabase>();
+		playerName = PlayerPrefs.GetString("playerName");
 		pDatabase.TellServerIJoined(this, playerName, Constants.TEAM_PLAYER, skinID);
 	}
 	
@@ -919,10 +921,12 @@ public class GameManager : MonoBehaviour
 	{
 		iReincarnate.Play();
 		animController.cameraFPS.enabled = true;
-		shooter.GetComponent<PlayerHealth>().Health = 100;
+		if(shooter.GetComponent<HealthAndDamage>() != null)
+			shooter.GetComponent<HealthAndDamage>().SetMaxHealth();
+		else
+			shooter.GetComponent<PlayerHealth>().Health = 100;
 		playerMotor.canControl = true;
 		shooter.GetComponent<CharacterController>().enabled = true;
-		shooter.GetComponent<PlayerHealth>().Health = 100;
 		GameObject mainCameraGO = Helpers.GetMainCameraGO();
 		mainCameraGO.camera.fieldOfView = 65;
 		iAmDead = false;
@@ -967,7 +971,7 @@ public class GameManager : MonoBehaviour
 		{
 			pnlWarning.IsVisible = false;
 			pnlTeam.GetComponent<dfPanel>().IsVisible = false;
-			SetupMultiplayerGame();
+			SetupDMGame();
 			hud.SetActive(true);
 			hud.GetComponent<dfPanel>().IsVisible = true;
 			pnlOptions.SetActive(true);	
@@ -1672,8 +1676,9 @@ public class GameManager : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Fires once with the held weapon, the one WeaponAudio last named: a bullet is spent and the
-	/// monster under the aimed spot takes the weapon's damage. An empty weapon does not fire.
+	/// Fires once with the held weapon, the one WeaponAudio last named: a bullet is spent (none for
+	/// a melee weapon) and the monster or player under the aimed spot takes the weapon's damage.
+	/// An empty weapon does not fire.
 	/// </summary>
 	public void Shoot()
 	{
@@ -1683,7 +1688,8 @@ public class GameManager : MonoBehaviour
 		GunDefinition gun = GunDefinition.FindByName(weaponAudio.lastWeaponSound);
 		if(gun == null || gun.BulletsNow <= 0)
 			return;
-		gun.BulletsNow--;
+		if(gun.Type != 10)
+			gun.BulletsNow--;
 		weaponAudio.StartShooting();
 		Vector2 spot = (gun.Type == 2) ? GetSpotByAccuracyShotgun() : GetSpotByAccuracy();
 		RaycastHit hit;
@@ -1692,6 +1698,12 @@ public class GameManager : MonoBehaviour
 			EnemyHp enemy = hit.transform.GetComponent<EnemyHp>();
 			if(enemy != null)
 				enemy.GetDamaged(gun.Damage);
+			HealthAndDamage hitPlayer = hit.transform.GetComponent<HealthAndDamage>();
+			if(hitPlayer != null)
+			{
+				hitPlayer.myAttacker = shooter.name;
+				hitPlayer.JustHited(gun.Damage, GetHited(MainCamera.transform, hitPlayer.transform));
+			}
 		}
 	}
 	
@@ -1721,6 +1733,14 @@ public class GameManager : MonoBehaviour
 	public void BombFlashbang()
 	{
 		flash.Play();
+	}
+	
+	public void SniperClick()
+	{
+		sniperClicked = !sniperClicked;
+		sniper.IsVisible = sniperClicked;
+		cross.IsVisible = !sniperClicked;
+		camOptions.SniperSensitivity(sniperClicked);
 	}
 	
 	public void MenuOptionsShow()

@@ -150,14 +150,12 @@ public class GunDefinition
                         case 0:
                             item.Cost = 39;
                             item.Damage = 20;
-                            // Level 0 here gives 35 rounds, while the table entry and
-                            // UpgradeByName level 0 both give 30.
-                            item.BulletsInClip = 35;
+                            item.BulletsInClip = 30;
                             break;
                         case 1:
                             item.Cost = 24;
                             item.Damage = 25;
-                            item.BulletsInClip = 40;
+                            item.BulletsInClip = 35;
                             break;
                         case 2:
                             item.Cost = 19;

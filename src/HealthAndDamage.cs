@@ -84,6 +84,7 @@ public class HealthAndDamage : MonoBehaviour {
 		previousHealth = Health;
 		gManager.SetMaxHealth ();
 		destroyed = false;
+		networkView.RPC ("UpdateMyHealthRecordEverywhere", RPCMode.Others, maxHealth);
 	}
 	
 	void Awake () {
@@ -100,6 +101,7 @@ public class HealthAndDamage : MonoBehaviour {
 				}
 			}
 			UpdateLocalGameManager ();
+			networkView.RPC ("UpdateMyNameEverywhere", RPCMode.AllBuffered, playerName, avatarSkin);
 			RIP = (GameObject)Resources.Load ("prefabs/RIP", typeof(GameObject));
 			RIP = (GameObject)Instantiate(RIP, transform.position, transform.rotation);
 			RIP.SetActive (false);
@@ -135,7 +137,9 @@ public class HealthAndDamage : MonoBehaviour {
 					if (int.Parse (Network.player.ToString ()) == dataScript.PlayerList [i].networkPlayer) {
 						if(!destroyed){
 							myHealth -= hitDamage;
+							networkView.RPC ("UpdateMyCurrentAttackerEverywhere", RPCMode.Others, myAttacker, myHealth, effectOnScreen);
 							if (myHealth <= 0) {
+								networkView.RPC ("TellEveryoneWhoDestroyedWho", RPCMode.All, myAttacker, playerName);
 								if (!(myAttacker == transform.name)) {
 									Die ();
 								} else {

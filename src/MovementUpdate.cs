@@ -21,11 +21,12 @@ public class MovementUpdate : MonoBehaviour
 
 		if (Vector3.Distance (myTransform.position, lastPosition) >= 0.1) {
 			lastPosition = myTransform.position;
-			
+			networkView.RPC ("updateMovement", RPCMode.Others, myTransform.position, myTransform.rotation);
 		}
 
 		if (Quaternion.Angle (myTransform.rotation, lastRotation) >= 1f) {
 			lastRotation = myTransform.rotation;
+			networkView.RPC ("updateMovement", RPCMode.Others, myTransform.position, myTransform.rotation);
 		}
 	
 

@@ -23,6 +23,7 @@ public class WeaponAudio : MonoBehaviour {
 		if(Helpers.GetMainCameraGO() != null) {
 			camAudio = Helpers.GetMainCameraGO().GetComponent<CameraAudio>();
 			audio.volume = camAudio.SoundEffects;
+			canIshoot = true;
 		}
 
 	}
@@ -120,8 +121,7 @@ public class WeaponAudio : MonoBehaviour {
 	//Start shooting sound
 	public void StartShooting()
 	{
-		// canIshoot is only ever set true here, on a call where camAudio is still unset and the
-		// main camera now exists.
+		// A camera that was missing at Awake is taken up on the first shot.
 		if(camAudio == null && Helpers.GetMainCameraGO() != null) {
 			camAudio = Helpers.GetMainCameraGO().GetComponent<CameraAudio>();
 			audio.volume = camAudio.SoundEffects;

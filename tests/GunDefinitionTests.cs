@@ -37,11 +37,11 @@ public class GunDefinitionTests
 		GunDefinition ak = GunDefinition.FindByName("AK47");
 		ak.BulletsMax = 0;
 		GunDefinition.AddKlip("AK47", 5);
-		Assert.Equal(17, ak.BulletsMax);
+		Assert.Equal(15, ak.BulletsMax);
 		GunDefinition.AddKlip("AK47", 9);
-		Assert.Equal(24, ak.BulletsMax);
+		Assert.Equal(21, ak.BulletsMax);
 		GunDefinition.AddKlip("AK47", 6);
-		Assert.Equal(35, ak.BulletsMax);
+		Assert.Equal(30, ak.BulletsMax);
 		GunDefinition knife = GunDefinition.FindByName("Knife");
 		knife.BulletsMax = 0;
 		GunDefinition.AddKlip("Knife", 6);
@@ -62,6 +62,7 @@ public class GunDefinitionTests
 		Assert.False(awp.Activate);
 		Assert.Equal(79, awp.Cost);
 		Assert.Equal(10, awp.BulletsMax);
+		Assert.Equal(30, GunDefinition.FindByName("AK47").BulletsNow);
 		Assert.True(GunDefinition.FindByName("Knife").Activate);
 	}
 
@@ -72,7 +73,7 @@ public class GunDefinitionTests
 		ak.BulletsMax = 0;
 		knife.BulletsMax = 0;
 		GunDefinition.AddKlipToAll();
-		Assert.Equal(35, ak.BulletsMax);
+		Assert.Equal(30, ak.BulletsMax);
 		Assert.Equal(0, knife.BulletsMax);
 		GunDefinition.UpgradeByName("AK47", 2);
 		GunDefinition.UpgradeByName("AK47", 0);

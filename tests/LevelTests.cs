@@ -124,19 +124,22 @@ public class LevelTests
 		gm.onDayNight += day => turned = day;
 		Assert.Equal("mesec", gm.mesec.renderer.material.name);
 		Assert.Equal(0.6f, gm.decal8Materials[0].GetFloat("_Brightness"));
-		Host.Advance(235f);
+		Random.seed = 2;
+		Host.Advance(119f);
 		Assert.True(gm.noc.activeSelf);
-		Assert.False(turned);
+		Assert.Null(turned);
 		Assert.Empty(thunder.Played);
-		Host.Advance(30f);
+		Host.Advance(2f);
 		Assert.True(turned);
+		Assert.Equal(0.7f, gm.decal8Materials[0].GetFloat("_Brightness"), 3);
+		Host.Advance(25f);
 		Assert.Equal("Day: 2", gm.lblDays.Text);
 		Assert.Equal("sunce", gm.mesec.renderer.material.name);
 		Assert.True(gm.dan.activeSelf && !gm.noc.activeSelf);
 		Assert.True(Object.FindObjectOfType<SpinAround>().rotateForward);
 		Assert.True(gm.decal8Materials[0].GetFloat("_Brightness") >= 1f);
-		Host.Advance(10f);
-		Assert.Contains(thunder.Played, clip => clip.StartsWith("thunder"));
+		Host.Advance(30f);
+		Assert.Contains("thunder3", thunder.Played);
 	}
 
 	[Fact]
@@ -207,6 +210,8 @@ public class LevelTests
 		Host.Exit(lava, Player);
 		Host.Advance(2f);
 		Assert.Equal(80, health.Health);
+		gm.ChangeHealthBarColor();
+		Assert.Equal(new Color32(51, 204, 0, 255), GameObject.Find("Health").GetComponent<dfProgressBar>().ProgressColor);
 		Assert.False(lava.audio.isPlaying);
 		Host.Enter(lava, Player);
 		Host.Advance(14.9f);
@@ -347,9 +352,6 @@ public class LevelTests
 		Assert.False(gm.pnlGlobalNotification.IsVisible);
 		gm.BigNotification("Big");
 		Assert.True(gm.pnlBigNotification.IsVisible && Tween(gm.pnlBigNotification));
-		gm.playerProgressBar.Value = 50f;
-		gm.ChangeHealthBarColor();
-		Assert.Equal(new Color32(127, 127, 0, 255), gm.playerProgressBar.ProgressColor);
 		gm.OpenConformationWindow();
 		Assert.True(gm.pnlConfirmExit.IsVisible && !gm.pnlOptionsMenuOptions.IsVisible);
 		gm.CloseConfirmationWindow();
@@ -427,17 +429,20 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void AnAutomaticShotSpendsABulletAndHurtsTheMonsterInTheMiddleOfTheScreen()
+	public void AShotSpendsAGlockRoundAKnifeNoneAndBothHurtTheMonsterInTheMiddle()
 	{
 		GameManager gm = Game.Level();
 		EnemyHp monster = Monster(Player.transform.position + new Vector3(0f, 0.8f, 6f));
 		GunDefinition glock = GunDefinition.FindByName("Glock");
-		Player.GetComponent<WeaponAudio>().ChangeSound("Glock");
 		int bullets = glock.BulletsNow;
 		gm.AutomaticShootFromAnimController();
 		Host.Advance(2.05f);
 		Assert.Equal(bullets - 1, glock.BulletsNow);
 		Assert.Equal(100 - glock.Damage, monster.health);
+		Player.GetComponent<WeaponAudio>().ChangeSound("Knife");
+		gm.Shoot();
+		gm.Shoot();
+		Assert.Equal(100 - glock.Damage - 2 * GunDefinition.FindByName("Knife").Damage, monster.health);
 	}
 
 	[Fact]
@@ -446,7 +451,6 @@ public class LevelTests
 		GameManager gm = Game.Level();
 		EnemyHp monster = Monster(Player.transform.position + new Vector3(0f, 0.8f, 6f));
 		GunDefinition glock = GunDefinition.FindByName("Glock");
-		Player.GetComponent<WeaponAudio>().ChangeSound("Glock");
 		glock.BulletsNow = 0;
 		gm.Shoot();
 		Assert.Equal(0, glock.BulletsNow);

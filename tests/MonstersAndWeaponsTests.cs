@@ -157,7 +157,7 @@ public class MonstersAndWeaponsTests
 	public void LavaAndTheWallSqueezeHurtAMonsterAndOneAliveAfter250sIsDespawned()
 	{
 		Game.Level();
-		EnemyAI[] monsters = Spawn(out _);
+		EnemyAI[] monsters = Spawn(out EnemyGenerator gen);
 		Host.Frame();
 		EnemyHp hp = monsters[0].GetComponent<EnemyHp>(), squeezed = monsters[1].GetComponent<EnemyHp>();
 		GameObject lava = GameObject.FindGameObjectWithTag("Lava");
@@ -169,12 +169,19 @@ public class MonstersAndWeaponsTests
 		Host.Advance(2f);
 		Assert.Equal(85, hp.Health);
 
+		Host.Enter(lava, squeezed.gameObject);
 		Host.Enter(Wall("WallLeft"), squeezed.gameObject);
 		Host.Frame();
-		Assert.Equal(100, squeezed.Health);
+		Assert.Equal(95, squeezed.Health);
 		Host.Enter(Wall("WallRight"), squeezed.gameObject);
 		Host.Frame();
 		Assert.True(monsters[1].destroyed);
+		Host.Advance(1.2f);
+		gen.SpawnMonster();
+		Host.Frame();
+		Assert.False(monsters[1].destroyed);
+		Host.Enter(lava, squeezed.gameObject);
+		Assert.Equal(95, squeezed.Health);
 
 		hp.gameObject.name = "DarkMan";
 		hp.SetProgressBar();
@@ -427,10 +434,16 @@ public class MonstersAndWeaponsTests
 	{
 		GameManager gm = Game.Level();
 		WeaponAudio weapon = Helpers.GetShooter().GetComponent<WeaponAudio>();
-		weapon.ChangeSound("Glock");
 		gm.Shoot();
 		Assert.Equal(new[] { "Glock" }, weapon.audio.Played);
 		Assert.Equal(11, GunDefinition.FindByName("Glock").BulletsNow);
+		Constants.DEATHMACH = true;
+		Network.InitializeServer(5, 25002, false);
+		Host.Frame();
+		gm.JoinDMGame();
+		weapon = Helpers.GetShooter().GetComponent<WeaponAudio>();
+		gm.Shoot();
+		Assert.Equal(new[] { "Glock" }, weapon.audio.Played);
 	}
 
 	[Fact]

@@ -53,16 +53,22 @@ public class MultiplayerTests
 		Host.Frame();
 	}
 
-	[Fact]
-	public void LobbyCreatesARoomThatASecondLobbyLists()
+	/// The level's own lobby: the global rooms after the poll, then a click on create.
+	static GameManager Create()
 	{
-		GameManager gm = Game.Level();
-		gm.gameObject.AddComponent<GUIMain>();
 		Lobby("tabla 1 Global");
 		Host.Advance(2.6f);
-		Host.Type("Ana");
 		Host.Click("create");
 		Host.Frame();
+		return Object.FindObjectOfType<GameManager>();
+	}
+
+	[Fact]
+	public void LobbyCreatesARoomThatASecondLobbyListsAndCreatesAgainAfterTheMenu()
+	{
+		Game.Level();
+		Host.Type("Ana");
+		GameManager gm = Create();
 		Assert.True(Network.isServer);
 		Assert.True(Shown(gm.pnlTeam));
 		Assert.Equal(new[] { "Ana" }, Names(gm.spnlNeutralTeam));
@@ -71,39 +77,46 @@ public class MultiplayerTests
 		Lobby("tabla 1 Global");
 		Host.Advance(2.6f);
 		Assert.Equal(new[] { "Ana's room", "create" }, Host.GuiButtons);
+
+		gm.BackToMainMenu();
+		Object.FindObjectOfType<SplashScreen>().StartSplash(1);
+		Host.Advance(2f);
+		Assert.Single(Object.FindObjectsOfType<GameManager>());
+		gm = Create();
+		Assert.True(Network.isServer);
+		Assert.True(Shown(gm.pnlTeam));
 	}
 
 	[Fact]
 	public void AClientJoiningAListedRoomIsListedByTheServerAndReachesTheTeamPanel()
 	{
-		GameManager gm = Server(false);
+		Server(false);
 		MasterServer.RegisterHost("BlockShooter3d", "Ana's room");
 		Network.Disconnect();
-		Host.Frame();
-		gm.pnlTeam.GetComponent<dfPanel>().IsVisible = false;
-		gm.gameObject.AddComponent<GUIMain>();
+		GameManager gm = Object.FindObjectOfType<GameManager>();
 		Lobby("tabla 1 Global");
 		Host.Advance(2.6f);
+		Host.Type("Bob");
+		Host.Frame();
 		Host.Click("Ana's room");
 		Host.Frame();
 		Host.Frame();
 		Assert.True(Network.isClient);
-		Assert.Contains(Db.PlayerList, p => p.networkPlayer == 1);
+		Assert.Equal("Bob", Db.PlayerList.Single(p => p.networkPlayer == 1).playerName);
 		Assert.True(Shown(gm.pnlTeam));
 	}
 
 	[Fact]
 	public void RoomsShowAfterThePollAndThePasswordPageNeedsAPassword()
 	{
-		GameManager gm = Game.Level();
-		gm.gameObject.AddComponent<GUIMain>();
+		Game.Level();
 		Lobby("tabla 1 Global");
 		Host.Advance(2.3f);
 		Assert.Empty(Host.GuiButtons);
 		Host.Advance(0.3f);
 		Assert.Equal(new[] { "create" }, Host.GuiButtons);
 
-		Game.Level().gameObject.AddComponent<GUIMain>();
+		Game.Level();
 		Lobby("tabla 1 Local");
 		Host.Click("find room");
 		Host.Frame();
@@ -136,7 +149,7 @@ public class MultiplayerTests
 	public void LobbyCleansUpAfterAPeerAndReloadsWhenTheServerIsLost()
 	{
 		GameManager gm = Server(false);
-		GUIMain lobby = gm.gameObject.AddComponent<GUIMain>();
+		GUIMain lobby = gm.GetComponent<GUIMain>();
 		GameObject other = Peer(1, "Bob").gameObject;
 		Host.Broadcast("OnPlayerDisconnected", new NetworkPlayer(1));
 		Assert.False(other);
@@ -151,7 +164,10 @@ public class MultiplayerTests
 		Network.Disconnect();
 		Assert.False(db);
 		Assert.True(Db);
-		Assert.True(lobby);
+		Assert.False(lobby);
+		Assert.Single(Object.FindObjectsOfType<GameManager>());
+		Host.Frame();
+		Assert.Equal(new[] { "tabla 1 Global", "tabla 1 Local" }, Host.GuiButtons);
 	}
 
 	[Fact]
@@ -168,10 +184,10 @@ public class MultiplayerTests
 		Drag(mine, gm.spnlRedTeam);
 		Assert.Equal(1, Db.PlayerList.Single().playerTeam);
 		Assert.Same(gm.spnlRedTeam, mine.GetComponent<dfControl>().Parent);
-		GameObject before = Helpers.GetShooter();
 		gm.JoinGame();
 		Assert.False(Shown(gm.pnlTeam));
-		Assert.NotSame(before, Helpers.GetShooter());
+		Assert.Equal(1, Helpers.GetShooter().GetComponent<HealthAndDamage>().myTeam);
+		Assert.Single(Object.FindObjectsOfType<PlayerHealth>());
 	}
 
 	[Fact]
@@ -322,45 +338,53 @@ public class MultiplayerTests
 		Assert.Equal(0, Application.loadedLevel);
 	}
 
-	[Fact]
-	public void HitFromTheListedAttackerLowersHealthAndKillsAtZero()
-	{
-		Server(true);
-		HealthAndDamage bob = Peer(1, "Bob");
-		bob.networkView.RPC("UpdateMyCurrentAttackerEverywhere", RPCMode.All, "Ana", 100, 0);
-		bob.JustHited(60, 1);
-		Assert.Equal(40, bob.myHealth);
-		Assert.Null(GameObject.Find("RIP(Clone)"));
-		bob.transform.position = new Vector3(3f, 1f, 2f);
-		bob.JustHited(60, 1);
-		Assert.Equal(bob.transform.position, GameObject.Find("RIP(Clone)").transform.position);
-	}
+	/// Puts another player's copy six metres in front of the own camera, at the middle of the screen.
+	static void InSight(HealthAndDamage other) { other.transform.position = Helpers.GetShooter().transform.position + new Vector3(0f, 0.8f, 6f); }
 
 	[Fact]
-	public void HitsCountOnlyFromTheLocalListedAttackerAndFlashTheSkin()
+	public void ShotsFromTheOwnListedPlayerHurtAndKillAnotherPlayerAndTheKillIsCounted()
 	{
 		GameManager gm = Server(true);
 		Joins("Bob", 1);
 		HealthAndDamage bob = Peer(1, "Bob");
 		SkinnedMeshRenderer skin = bob.transform.Find("avatar/avatar").GetComponent<SkinnedMeshRenderer>();
-		Assert.Equal("skin3", skin.material.name);
-		bob.myAttacker = "Zed";
-		bob.JustHited(60, 1);
+		InSight(bob);
+		gm.Shoot();
 		Assert.Equal("skinHited", skin.material.name);
-		bob.myAttacker = "Bob";
-		bob.JustHited(60, 1);
 		Assert.Equal(100, bob.myHealth);
 		Host.Advance(0.3f);
 		Assert.Equal("skin3", skin.material.name);
 
 		gm.JoinDMGame();
-		Host.Frame();
-		HealthAndDamage me = Helpers.GetShooter().GetComponent<HealthAndDamage>();
-		me.networkView.RPC("UpdateMyNameEverywhere", RPCMode.All, "Ana", 0);
-		me.myAttacker = "Ana";
-		me.JustHited(100, 2);
-		Assert.True(gm.iAmDead);
+		Assert.Equal("Ana", Helpers.GetShooter().name);
+		InSight(bob);
+		gm.Shoot();
+		Assert.Equal(100 - GunDefinition.FindByName("Glock").Damage, bob.myHealth);
 		Assert.Null(GameObject.Find("RIP(Clone)"));
+		for (int i = 0; i < 9; i++) gm.Shoot();
+		Assert.Equal(bob.transform.position, GameObject.Find("RIP(Clone)").transform.position);
+		Assert.Equal(new[] { 1, 0 }, Db.PlayerList.Select(p => p.playerKills));
+		gm.ShowScoreDeathMatchPanel();
+		Assert.Equal(new[] { "Ana             1/ 0", "Bob             0/ 1" }, Rows(gm.spnlDeathMatch));
+		Assert.Contains(Network.SentToOthers, s => s.view == bob.networkView && s.method == "UpdateMyCurrentAttackerEverywhere" && (int)s.args[1] == 0);
+	}
+
+	[Fact]
+	public void AFallInADeathmatchKillsThePlayerWhoComesBackWithFullHealthAndTellsTheOthers()
+	{
+		GameManager gm = Server(true);
+		gm.JoinDMGame();
+		HealthAndDamage me = Helpers.GetShooter().GetComponent<HealthAndDamage>();
+		GameObject pit = null;
+		Host.Build(() => { pit = Levels.Obj("pit"); pit.AddComponent<BoxCollider>().isTrigger = true; pit.AddComponent<DeathCollider>(); });
+		Host.Enter(pit, me.gameObject);
+		Assert.True(gm.iAmDead);
+		Assert.Equal(0, me.myHealth);
+		Assert.Null(GameObject.Find("RIP(Clone)"));
+		Host.Advance(3.1f);
+		Assert.False(gm.iAmDead);
+		Assert.Equal(100, me.myHealth);
+		Assert.Contains(Network.SentToOthers, s => s.view == me.networkView && s.method == "UpdateMyHealthRecordEverywhere" && (int)s.args[0] == 100);
 	}
 
 	[Fact]
@@ -383,9 +407,6 @@ public class MultiplayerTests
 		HealthAndDamage me = Helpers.GetShooter().GetComponent<HealthAndDamage>();
 		me.networkView.RPC("UpdateMyCurrentAttackerEverywhere", RPCMode.All, "Bob", 40, 0);
 		Assert.Equal(40, gm.Health);
-		me.SetMaxHealth();
-		Assert.Equal(100, gm.Health);
-		Assert.Equal(100, me.Health);
 	}
 
 	[Fact]
@@ -422,7 +443,16 @@ public class MultiplayerTests
 		HealthAndDamage bob = Peer(1, "Bob");
 		Host.Frame();
 		Assert.False(bob.GetComponent<MovementUpdate>().enabled);
-		Assert.True(Helpers.GetShooter().GetComponent<MovementUpdate>().enabled);
+		Transform me = Helpers.GetShooter().transform;
+		Assert.True(me.GetComponent<MovementUpdate>().enabled);
+		me.position += new Vector3(1f, 0f, 0f);
+		Host.Frame();
+		var sent = Network.SentToOthers.Last();
+		Assert.Equal(("updateMovement", me.position), (sent.method, (Vector3)sent.args[0]));
+		int count = Network.SentToOthers.Count;
+		me.position += new Vector3(0.05f, 0f, 0f);
+		Host.Frame();
+		Assert.Equal(count, Network.SentToOthers.Count);
 		Quaternion turn = Quaternion.Euler(0f, 90f, 0f);
 		bob.networkView.RPC("updateMovement", RPCMode.All, new Vector3(5f, 1f, 7f), turn);
 		Assert.Equal(new Vector3(5f, 1f, 7f), bob.transform.position);

@@ -41,17 +41,17 @@ public class PropsAndMenusTests
 	{
 		Game.Menu();
 		CameraAudioMainMenu cm = Object.FindObjectOfType<CameraAudioMainMenu>();
+		AudioSource background = cm.GetComponents<AudioSource>()[1];
+		Assert.Equal(new[] { "InMainParkour" }, background.Played);
+		Assert.True(background.isPlaying && background.loop);
+		Assert.Equal(0.5f, background.volume);
 		ControlSoundMainManu[] sliders = MenuSliders(cm);
 		dfSlider music = sliders[0].GetComponent<dfSlider>();
 		Assert.Equal(0.5f, music.Value);
 		Assert.Equal(0.5f, sliders[1].GetComponent<dfSlider>().Value);
 		music.Value = 0.8f;
 		sliders[0].OnMouseMove(music, new dfMouseEventArgs(music, Vector2.zero));
-		cm.PlayBackgroundMusicMain();
-		AudioSource background = cm.GetComponents<AudioSource>()[1];
 		Assert.Equal(0.8f, PlayerPrefs.GetFloat("MusicInBackground"));
-		Assert.Equal(new[] { "InMainParkour" }, background.Played);
-		Assert.True(background.isPlaying && background.loop);
 		Assert.Equal(0.8f, background.volume);
 	}
 
@@ -149,17 +149,8 @@ public class PropsAndMenusTests
 
 	static (CameraControl, CameraOptions) Look()
 	{
-		CameraControl control = null;
-		CameraOptions options = null;
-		Host.Build(() =>
-		{
-			Levels.Obj("ControlY").AddComponent<ControlY>();
-			control = Levels.Ui<dfPanel>("pnlLook", Gui).gameObject.AddComponent<CameraControl>();
-			options = Slider<CameraOptions>("sldSensitivity");
-			options.controles = new[] { control };
-		});
-		Host.Frame();
-		return (control, options);
+		CameraOptions options = Object.FindObjectOfType<GameManager>().camOptions;
+		return (options.controles[0], options);
 	}
 
 	static void Swipe(CameraControl control, float x, float y, bool press = true)
@@ -197,7 +188,7 @@ public class PropsAndMenusTests
 	[Fact]
 	public void SensitivityMapsTheSliderAndIsSavedResetAndRestored()
 	{
-		Game.Level();
+		GameManager gm = Game.Level();
 		var (control, options) = Look();
 		float Saved() => PlayerPrefs.GetFloat("Sensitivity");
 		Assert.Equal(0.7f, options.GetComponent<dfSlider>().Value, 4);
@@ -205,10 +196,12 @@ public class PropsAndMenusTests
 		Assert.Equal(0.05f, Saved(), 4);
 		Move(options, 1f);
 		Assert.Equal(0.3f, Saved(), 4);
-		options.SniperSensitivity(true);
+		gm.SniperClick();
 		Assert.Equal(0.05f * 7.2f, control.Sensitivity, 4);
-		options.SniperSensitivity(false);
+		Assert.True(gm.sniper.IsVisible && !gm.cross.IsVisible);
+		gm.SniperClick();
 		Assert.Equal(0.3f * 7.2f, control.Sensitivity, 4);
+		Assert.True(gm.cross.IsVisible && !gm.sniper.IsVisible);
 
 		Application.LoadLevel(1);
 		Host.Frame();
@@ -576,7 +569,7 @@ public class PropsAndMenusTests
 		}
 		var log = new StringWriter();
 		Debug.log = log;
-		fb.StartCoroutine(FBholder.TakeScreenShot());
+		fb.ScreenshotFromMenu();
 		Host.Frame();
 		Debug.log = null;
 		Assert.Contains("\"post_id\":\"100000000000001_", log.ToString());

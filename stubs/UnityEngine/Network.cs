@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine's networking, WWW and immediate-mode GUI. One peer, on this machine:
-// RPCs to All or Server run here at once (the server's side runs here), Others reach nobody; the
-// master server keeps listing the hosts registered in this process, so this process can join its own
-// room as a client; WWW makes real HTTP requests.
+// RPCs to All or Server run here at once (the server's side runs here), those to Others are kept for
+// the host side to read as the other peers would receive them; the master server keeps listing the
+// hosts registered in this process, so this process can join its own room as a client; WWW makes
+// real HTTP requests.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -32,10 +33,10 @@ namespace UnityEngine
 		internal int ownerIndex = Network.player.index;
 		public NetworkPlayer owner { get { return new NetworkPlayer(ownerIndex); } }
 		public bool isMine { get { return ownerIndex == Network.player.index; } }
-		/// Runs the [RPC] method on this object's scripts here for All and Server; Others reach nobody.
+		/// Runs the [RPC] method on this object's scripts here for All and Server; what goes to Others is kept.
 		public void RPC(string name, RPCMode mode, params object[] args)
 		{
-			if (mode == RPCMode.Others || mode == RPCMode.OthersBuffered) return;
+			if (mode == RPCMode.Others || mode == RPCMode.OthersBuffered) { Network.SentToOthers.Add((this, name, args)); return; }
 			foreach (MonoBehaviour mb in gameObject.GetComponents<MonoBehaviour>())
 			{
 				MethodInfo m = null;
@@ -67,8 +68,10 @@ namespace UnityEngine
 		public static NetworkPlayer[] connections { get { return new NetworkPlayer[0]; } }
 		internal static int port, limit;
 		static readonly List<string> pending = new List<string>();
+		/// The RPCs that views sent to Others or OthersBuffered: the view, the method, the arguments.
+		public static readonly List<(NetworkView view, string method, object[] args)> SentToOthers = new List<(NetworkView, string, object[])>();
 
-		internal static void Reset() { peerType = NetworkPeerType.Disconnected; player = new NetworkPlayer(0); MasterServer.hosts.Clear(); MasterServer.ClearHostList(); pending.Clear(); }
+		internal static void Reset() { peerType = NetworkPeerType.Disconnected; player = new NetworkPlayer(0); MasterServer.hosts.Clear(); MasterServer.ClearHostList(); pending.Clear(); SentToOthers.Clear(); }
 		internal static void Frame() { while (pending.Count > 0) { string m = pending[0]; pending.RemoveAt(0); Host.Broadcast(m); } }
 
 		public static bool HavePublicAddress() { return false; }
