@@ -47,6 +47,10 @@ public class ChangeOrder : MonoBehaviour
 			bluePosition.Add (new Vector3 (item.transform.position.x, item.transform.position.y, item.transform.position.z));
 			allRoomsPerColor.Add (item);
 		}
+		foreach (GameObject item in blueLightList) {
+			blueLightPosition.Add (new Vector3 (item.transform.position.x, item.transform.position.y, item.transform.position.z));
+			allRoomsPerColor.Add (item);
+		}
 		foreach (GameObject item in blueDarkList) {
 			blueDarkPosition.Add (new Vector3 (item.transform.position.x, item.transform.position.y, item.transform.position.z));
 			allRoomsPerColor.Add (item);
@@ -69,6 +73,7 @@ public class ChangeOrder : MonoBehaviour
 		}
 		
 		dictionary.Add (bluePosition, blueList);
+		dictionary.Add (blueLightPosition, blueLightList);
 		dictionary.Add (blueDarkPosition, blueDarkList);
 		dictionary.Add (whitePosition, whiteList);
 		dictionary.Add (grayPosition, grayList);

@@ -247,9 +247,9 @@ public class EnemyAI : MonoBehaviour {
 
 			Ray ray = new Ray(transform.position, player.position - transform.position);
 		
-			// Any hit within chaseRange sets haveTarget; only Update clears it. The loop polls
-			// every 0.01 s and ends once destroyed.
-			if(Physics.Raycast(ray, out hit, chaseRange)){
+			// A hit on the player within chaseRange sets haveTarget; only Update clears it. The
+			// loop polls every 0.01 s and ends once destroyed.
+			if(Physics.Raycast(ray, out hit, chaseRange) && hit.transform.tag == "Player"){
 				haveTarget = true;
 			}
 			yield return new WaitForSeconds(0.01f);

@@ -208,6 +208,7 @@ public class FBholder : MonoBehaviour
         snap.Apply();
               
         byte[] screenshot = snap.EncodeToPNG();
+        Destroy(snap);
         
         var wwwForm = new WWWForm();
         

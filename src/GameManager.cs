@@ -1192,8 +1192,12 @@ public class GameManager : MonoBehaviour
 	
 	public void AddPlayerToRedTeam()
 	{
-		player.transform.parent = spnlRedTeam.transform;
-		player.Width = spnlRedTeam.Width - 15;
+		// The own label is only set by AddPlayerToDeathMatch; without it the team is still sent.
+		if(player != null)
+		{
+			player.transform.parent = spnlRedTeam.transform;
+			player.Width = spnlRedTeam.Width - 15;
+		}
 		Constants.TEAM_PLAYER = 1;
 		// The NetworkPlayer's string form is its numeric id, which is parsed into the int key that
 		// ChangeTeam expects.
@@ -1202,16 +1206,22 @@ public class GameManager : MonoBehaviour
 	
 	public void AddPlayerToBlueTeam()
 	{
-		player.transform.parent = spnlBlueTeam.transform;
-		player.Width = spnlBlueTeam.Width - 15;
+		if(player != null)
+		{
+			player.transform.parent = spnlBlueTeam.transform;
+			player.Width = spnlBlueTeam.Width - 15;
+		}
 		Constants.TEAM_PLAYER = 2;
 		ChangeTeam(int.Parse(Network.player.ToString()),2);
 	}
 	
 	public void AddPlayerToNeutralTeam()
 	{
-		player.transform.parent = spnlNeutralTeam.transform;
-		player.Width = spnlNeutralTeam.Width - 15;
+		if(player != null)
+		{
+			player.transform.parent = spnlNeutralTeam.transform;
+			player.Width = spnlNeutralTeam.Width - 15;
+		}
 		Constants.TEAM_PLAYER = 0;
 		ChangeTeam(int.Parse(Network.player.ToString()),0);
 	}

@@ -15,13 +15,14 @@ public static class Helpers
 	{
 		return Random.Range(min, max);
 	}
+	static System.Random random = new System.Random();
+
 	/// <summary>
 	/// Values are truncated to int, and the upper bound is exclusive. Example: (1.9, 4.7) yields 1,
-	/// 2 or 3. A fresh time-seeded generator is created on each call.
+	/// 2 or 3. One generator serves every call, so calls in the same clock tick still differ.
 	/// </summary>
 	public static float RandomNumber(float min, float max)
 	{
-		System.Random random = new System.Random();
 		return random.Next((int)min, (int)max);
 	}
 

@@ -106,7 +106,8 @@ public class WeaponAudio : MonoBehaviour {
 			
 			if(loadedClip == null) {
 				loadedClip = (AudioClip)Resources.Load("Audio/muzika/" + clipPlay);
-				clips.Add(loadedClip);
+				if(loadedClip != null)
+					clips.Add(loadedClip);
 			}
 			
 			audio.clip = loadedClip;

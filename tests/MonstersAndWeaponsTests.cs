@@ -73,6 +73,11 @@ public class MonstersAndWeaponsTests
 		GameObject player = Helpers.GetShooter();
 		Vector3 away = (ai.transform.position - monsters[1].transform.position).normalized;
 		player.transform.position = ai.transform.position + away * 10f;
+		GameObject wall = Levels.Obj("Wall", null, null, ai.transform.position + away * 5f);
+		wall.AddComponent<BoxCollider>().size = new Vector3(4f, 4f, 4f);
+		Host.Frame();
+		Assert.False(ai.haveTarget);
+		Object.Destroy(wall);
 		Host.Frame();
 		Assert.True(ai.haveTarget);
 		Host.Advance(1f);

@@ -228,6 +228,9 @@ public class MultiplayerTests
 		Drag(mine, gm.spnlNeutralTeam);
 		Assert.Equal(0, Db.PlayerList[0].playerTeam);
 		Assert.Equal(0, Constants.TEAM_PLAYER);
+		gm.AddPlayerToRedTeam();
+		Assert.Equal(1, Db.PlayerList[0].playerTeam);
+		Assert.Equal(1, Constants.TEAM_PLAYER);
 	}
 
 	[Fact]

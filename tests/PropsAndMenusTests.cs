@@ -464,14 +464,14 @@ public class PropsAndMenusTests
 		Game.Level();
 		GameObject player = Helpers.GetShooter();
 		player.transform.position = new Vector3(2f, 1f, 35f);
-		var rooms = new GameObject[16];
+		var rooms = new GameObject[17];
 		ChangeOrder order = null;
 		Host.Build(() =>
 		{
 			order = Levels.Obj("ChangeOrder").AddComponent<ChangeOrder>();
 			order.sizeX = 20f;
 			order.sizeZ = 10f;
-			var lists = new[] { order.blueList, order.whiteList, order.blueDarkList, order.grayList, order.pinkList, order.purpleList };
+			var lists = new[] { order.blueList, order.whiteList, order.blueDarkList, order.grayList, order.pinkList, order.purpleList, order.blueLightList };
 			for (int i = 0; i < rooms.Length; i++)
 			{
 				rooms[i] = Levels.Obj("room" + i, null, null, new Vector3(10f, 0f, 10f * (i + 1)));
@@ -484,7 +484,7 @@ public class PropsAndMenusTests
 		Vector3[] start = Now();
 		Host.Advance(2.9f);
 		Assert.Equal(start, Now());
-		Assert.Equal(new[] { 2, 3, 4 }, Enumerable.Range(0, 16).Where(i => rooms[i].activeSelf));
+		Assert.Equal(new[] { 2, 3, 4 }, Enumerable.Range(0, rooms.Length).Where(i => rooms[i].activeSelf));
 		Host.Advance(0.2f);
 		Vector3[] first = Now();
 		Assert.NotEqual(start, first);
