@@ -10,13 +10,12 @@ public static class Helpers
 	static GameObject mainCameraGO;
 	static Camera mainCamera;
 	static GameObject weaponPoz;
+	static System.Random random = new System.Random();
 
 	public static int RandomNumber(int min, int max)
 	{
 		return Random.Range(min, max);
 	}
-	static System.Random random = new System.Random();
-
 	/// <summary>
 	/// Values are truncated to int, and the upper bound is exclusive. Example: (1.9, 4.7) yields 1,
 	/// 2 or 3. One generator serves every call, so calls in the same clock tick still differ.
