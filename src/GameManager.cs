@@ -43,7 +43,7 @@ public class GameManager : MonoBehaviour
 	}
 	
 	private string colorChatName = "#FFF";
-	private dfLabel player;
+	private dfLabel playerLabel;
 	public GameObject Player
 	{
 		get{return this.radarMain.target;}
@@ -388,12 +388,12 @@ public class GameManager : MonoBehaviour
 	{
 		if(sunrise)
 		{
-			float min = 0.6f;
-			while(min < 1)
+			float brightness = 0.6f;
+			while(brightness < 1)
 			{
-				min+= 0.1f;
+				brightness+= 0.1f;
 				for(int i = 0; i < decal8Materials.Length; ++i)
-					decal8Materials[i].SetFloat("_Brightness",min);
+					decal8Materials[i].SetFloat("_Brightness",brightness);
 				yield return new WaitForSeconds(5);
 			}
 			// Setting Day to true also increments DaysCount and refreshes the day label.
@@ -406,12 +406,12 @@ public class GameManager : MonoBehaviour
 		}
 		else
 		{
-			float max = 1;
-			while(max > 0.6f)
+			float brightness = 1;
+			while(brightness > 0.6f)
 			{
-				max-= 0.1f;
+				brightness-= 0.1f;
 				for(int i = 0; i < decal8Materials.Length; ++i)
-					decal8Materials[i].SetFloat("_Brightness",max);
+					decal8Materials[i].SetFloat("_Brightness",brightness);
 				yield return new WaitForSeconds(10);
 			}
 			Day = false;
@@ -605,7 +605,6 @@ public class GameManager : MonoBehaviour
 		iDied.Play();
 		playerMotor.canControl = false;
 		shooter.GetComponent<BoxCollider>().enabled = false;
-		GameObject mainCameraGO = Helpers.GetMainCameraGO();
 		// A fall is moved at once, with revival after 3 s.
 		MovePlayerToStartingPos();
 		Invoke("Reincarnate",3);
@@ -887,7 +886,6 @@ public class GameManager : MonoBehaviour
 		iDied.Play();
 		playerMotor.canControl = false;
 		shooter.GetComponent<BoxCollider>().enabled = false;
-		GameObject mainCameraGO = Helpers.GetMainCameraGO();
 		// Unlike ResetTimerFromDeathCollider, the move waits 1.5 s so the death effect plays in
 		// place, and revival follows at 3 s.
 		Invoke("MovePlayerToStartingPos",1.5f);
@@ -1158,8 +1156,7 @@ public class GameManager : MonoBehaviour
 				dfPanel newMember = ((GameObject)Instantiate(playerInTeam.gameObject)).GetComponent<dfPanel>();
 				spnlRedTeam.AddControl(newMember);
 				
-				PlayerDataClass x = onePlayer;
-				newMember.gameObject.GetComponent<Drag_PlayerLabel>().SetPlayerName(this,x.playerName,x.networkPlayer);
+				newMember.gameObject.GetComponent<Drag_PlayerLabel>().SetPlayerName(this,onePlayer.playerName,onePlayer.networkPlayer);
 				newMember.Width = spnlRedTeam.Width - 19;
 				
 				
@@ -1169,8 +1166,7 @@ public class GameManager : MonoBehaviour
 				dfPanel newMember = ((GameObject)Instantiate(playerInTeam.gameObject)).GetComponent<dfPanel>();
 				spnlBlueTeam.AddControl(newMember);
 				
-				PlayerDataClass x = onePlayer;
-				newMember.gameObject.GetComponent<Drag_PlayerLabel>().SetPlayerName(this,x.playerName,x.networkPlayer);
+				newMember.gameObject.GetComponent<Drag_PlayerLabel>().SetPlayerName(this,onePlayer.playerName,onePlayer.networkPlayer);
 				newMember.Width = spnlBlueTeam.Width - 19;
 			}
 			else
@@ -1178,25 +1174,24 @@ public class GameManager : MonoBehaviour
 				dfPanel newMember = ((GameObject)Instantiate(playerInTeam.gameObject)).GetComponent<dfPanel>();
 				spnlNeutralTeam.AddControl(newMember);
 				
-				PlayerDataClass x = onePlayer;
-				newMember.gameObject.GetComponent<Drag_PlayerLabel>().SetPlayerName(this,x.playerName,x.networkPlayer);
+				newMember.gameObject.GetComponent<Drag_PlayerLabel>().SetPlayerName(this,onePlayer.playerName,onePlayer.networkPlayer);
 				newMember.Width = spnlNeutralTeam.Width - 19;
 			}
 		}
 	}
 	
-	public void ChangeTeam(int player, int stop)
+	public void ChangeTeam(int netPlayer, int team)
 	{
-		pDatabase.ChangeTeam(player,stop);
+		pDatabase.ChangeTeam(netPlayer,team);
 	}
 	
 	public void AddPlayerToRedTeam()
 	{
 		// The own label is only set by AddPlayerToDeathMatch; without it the team is still sent.
-		if(player != null)
+		if(playerLabel != null)
 		{
-			player.transform.parent = spnlRedTeam.transform;
-			player.Width = spnlRedTeam.Width - 15;
+			playerLabel.transform.parent = spnlRedTeam.transform;
+			playerLabel.Width = spnlRedTeam.Width - 15;
 		}
 		Constants.TEAM_PLAYER = 1;
 		// The NetworkPlayer's string form is its numeric id, which is parsed into the int key that
@@ -1206,10 +1201,10 @@ public class GameManager : MonoBehaviour
 	
 	public void AddPlayerToBlueTeam()
 	{
-		if(player != null)
+		if(playerLabel != null)
 		{
-			player.transform.parent = spnlBlueTeam.transform;
-			player.Width = spnlBlueTeam.Width - 15;
+			playerLabel.transform.parent = spnlBlueTeam.transform;
+			playerLabel.Width = spnlBlueTeam.Width - 15;
 		}
 		Constants.TEAM_PLAYER = 2;
 		ChangeTeam(int.Parse(Network.player.ToString()),2);
@@ -1217,10 +1212,10 @@ public class GameManager : MonoBehaviour
 	
 	public void AddPlayerToNeutralTeam()
 	{
-		if(player != null)
+		if(playerLabel != null)
 		{
-			player.transform.parent = spnlNeutralTeam.transform;
-			player.Width = spnlNeutralTeam.Width - 15;
+			playerLabel.transform.parent = spnlNeutralTeam.transform;
+			playerLabel.Width = spnlNeutralTeam.Width - 15;
 		}
 		Constants.TEAM_PLAYER = 0;
 		ChangeTeam(int.Parse(Network.player.ToString()),0);
@@ -1228,20 +1223,20 @@ public class GameManager : MonoBehaviour
 	
 	private void ClearTeamPanel()
 	{
-		if(player.Parent == spnlNeutralTeam)
+		if(playerLabel.Parent == spnlNeutralTeam)
 		{
-			spnlNeutralTeam.RemoveControl(player);
-			Destroy(player.gameObject);
+			spnlNeutralTeam.RemoveControl(playerLabel);
+			Destroy(playerLabel.gameObject);
 		}
-		if(player.Parent == spnlBlueTeam)
+		if(playerLabel.Parent == spnlBlueTeam)
 		{
-			spnlBlueTeam.RemoveControl(player);
-			Destroy(player.gameObject);
+			spnlBlueTeam.RemoveControl(playerLabel);
+			Destroy(playerLabel.gameObject);
 		}
-		if(player.Parent == spnlRedTeam)
+		if(playerLabel.Parent == spnlRedTeam)
 		{
-			spnlRedTeam.RemoveControl(player);
-			Destroy(player.gameObject);
+			spnlRedTeam.RemoveControl(playerLabel);
+			Destroy(playerLabel.gameObject);
 		}
 	}
 	
@@ -1415,18 +1410,18 @@ public class GameManager : MonoBehaviour
 	public void AddPlayerToDeathMatch()
 	{
 		ClearDeathMatch();
-		player = (dfLabel)spnlDeathMatch.AddPrefab(lblPNameDM);
-		player.Text = playerName;
-		player.Width = spnlDeathMatch.Width - 15;
-		player.IsVisible = true;
+		playerLabel = (dfLabel)spnlDeathMatch.AddPrefab(lblPNameDM);
+		playerLabel.Text = playerName;
+		playerLabel.Width = spnlDeathMatch.Width - 15;
+		playerLabel.IsVisible = true;
 	}
 	
 	private void ClearDeathMatch()
 	{
-		if(player != null && player.Parent == spnlDeathMatch)
+		if(playerLabel != null && playerLabel.Parent == spnlDeathMatch)
 		{
-			spnlDeathMatch.RemoveControl(player);
-			Destroy(player.gameObject);
+			spnlDeathMatch.RemoveControl(playerLabel);
+			Destroy(playerLabel.gameObject);
 		}
 	}
 	#endregion
@@ -2126,13 +2121,13 @@ public class GameManager : MonoBehaviour
 	{
 		// The search starts from 50000, so if every room is farther than that, index 0 is treated
 		// as nearest.
-		float min = 50000;
+		float nearestDistance = 50000;
 		int minIndex = 0;
 		for(int i = 0; i < allRooms.Length; ++i)
 		{
-			if(Vector3.Distance(shooter.transform.position,allRooms[i].transform.position)<min)
+			if(Vector3.Distance(shooter.transform.position,allRooms[i].transform.position)<nearestDistance)
 			{
-				min	= Vector3.Distance(shooter.transform.position,allRooms[i].transform.position);
+				nearestDistance	= Vector3.Distance(shooter.transform.position,allRooms[i].transform.position);
 				minIndex = i;
 			}
 		}
@@ -2262,14 +2257,12 @@ public class GameManager : MonoBehaviour
 	/// A checkpoint is written only when its order is higher than the stored one, so passing an
 	/// earlier checkpoint again never overwrites later progress.
 	/// </summary>
-	public void Save(int orderx)
+	public void Save(int order)
 	{
-		string newString = string.Empty;
 		if(PlayerPrefs.HasKey("SavedPosition"))
 		{
-			newString = PlayerPrefs.GetString("SavedPosition");
 			Load();
-			if(this.saveManager != null && this.saveManager.order >= orderx)
+			if(this.saveManager != null && this.saveManager.order >= order)
 			{
 				return;
 			}
@@ -2281,7 +2274,7 @@ public class GameManager : MonoBehaviour
 		save.rotationX = this.shooter.transform.eulerAngles.x;
 		save.rotationY = this.shooter.transform.eulerAngles.y;
 		save.rotationZ = this.shooter.transform.eulerAngles.z;
-		save.order = orderx;
+		save.order = order;
 		PlayerPrefs.SetInt("isSaved",1);
 		//serijalizuj to
 		string serializedVariable = string.Join(";", new string[] {
@@ -2305,17 +2298,17 @@ public class GameManager : MonoBehaviour
 	/// </summary>
 	public void Load()
 	{
-		string newString = string.Empty;
+		string savedPosition = string.Empty;
 		if(PlayerPrefs.HasKey("SavedPosition"))
 		{
-			newString = PlayerPrefs.GetString("SavedPosition");
+			savedPosition = PlayerPrefs.GetString("SavedPosition");
 		}
 		else
 		{
 			return;
 		}
 		
-		string[] parts = newString.Split(';');
+		string[] parts = savedPosition.Split(';');
 		if(parts.Length < 7)
 			return;
 		
