@@ -122,11 +122,11 @@ public class AnimationController : MonoBehaviour
 		{
 			charMotor = GetComponent<CharacterMotorCS>();
 		}
-		bool flag = charMotor.GetisMovingForAnimationController();
+		bool isMoving = charMotor.GetisMovingForAnimationController();
 		switch (animType)
 		{
 		case 1:
-			if (flag)
+			if (isMoving)
 			{
 				anim.CrossFade(animName[1]);
 			}
@@ -136,7 +136,7 @@ public class AnimationController : MonoBehaviour
 			}
 			break;
 		case 2:
-			if (flag)
+			if (isMoving)
 			{
 				anim.CrossFade(animName[0]);
 			}
@@ -147,7 +147,7 @@ public class AnimationController : MonoBehaviour
 			break;
 		case 3:
 		case 8:
-			if (flag)
+			if (isMoving)
 			{
 				anim.CrossFade(animName[0]);
 			}
@@ -157,7 +157,7 @@ public class AnimationController : MonoBehaviour
 			}
 			break;
 		case 4:
-			if (flag)
+			if (isMoving)
 			{
 				anim.CrossFade(animName[0]);
 			}
@@ -167,7 +167,7 @@ public class AnimationController : MonoBehaviour
 			}
 			break;
 		case 5:
-			if (flag)
+			if (isMoving)
 			{
 				anim.CrossFade(animName[0]);
 			}
@@ -177,7 +177,7 @@ public class AnimationController : MonoBehaviour
 			}
 			break;
 		case 6:
-			if (flag)
+			if (isMoving)
 			{
 				anim.CrossFade(animName[0]);
 			}
@@ -187,7 +187,7 @@ public class AnimationController : MonoBehaviour
 			}
 			break;
 		case 7:
-			if (flag)
+			if (isMoving)
 			{
 				anim.CrossFade(animName[0]);
 			}
@@ -197,7 +197,7 @@ public class AnimationController : MonoBehaviour
 			}
 			break;
 		case 10:
-			if (flag)
+			if (isMoving)
 			{
 				if (!anim.IsPlaying(animName[3]))
 				{
@@ -210,21 +210,21 @@ public class AnimationController : MonoBehaviour
 			}
 			break;
 		}
-		cameraAudio.WalkOrStop(flag);
+		cameraAudio.WalkOrStop(isMoving);
 	}
 
 	private void ReturnToRunOthers()
 	{
-		bool flag = false;
+		bool isMoving = false;
 		if (Vector3.Distance(oldPos, base.transform.position) > 0.1f)
 		{
-			flag = true;
+			isMoving = true;
 		}
 		oldPos = base.transform.position;
 		switch (animType)
 		{
 		case 1:
-			if (flag)
+			if (isMoving)
 			{
 				anim.CrossFade(animNameOther[0]);
 			}
@@ -234,7 +234,7 @@ public class AnimationController : MonoBehaviour
 			}
 			break;
 		case 2:
-			if (flag)
+			if (isMoving)
 			{
 				anim.CrossFade(animNameOther[1]);
 			}
@@ -244,7 +244,7 @@ public class AnimationController : MonoBehaviour
 			}
 			break;
 		case 3:
-			if (flag)
+			if (isMoving)
 			{
 				anim.CrossFade(animNameOther[1]);
 			}
@@ -254,7 +254,7 @@ public class AnimationController : MonoBehaviour
 			}
 			break;
 		case 4:
-			if (flag)
+			if (isMoving)
 			{
 				anim.CrossFade(animNameOther[1]);
 			}
@@ -264,7 +264,7 @@ public class AnimationController : MonoBehaviour
 			}
 			break;
 		case 5:
-			if (flag)
+			if (isMoving)
 			{
 				anim.CrossFade(animNameOther[4]);
 			}
@@ -274,7 +274,7 @@ public class AnimationController : MonoBehaviour
 			}
 			break;
 		case 6:
-			if (flag)
+			if (isMoving)
 			{
 				anim.CrossFade(animNameOther[0]);
 			}
@@ -284,7 +284,7 @@ public class AnimationController : MonoBehaviour
 			}
 			break;
 		case 7:
-			if (flag)
+			if (isMoving)
 			{
 				anim.CrossFade(animNameOther[6]);
 			}
@@ -294,7 +294,7 @@ public class AnimationController : MonoBehaviour
 			}
 			break;
 		case 8:
-			if (flag)
+			if (isMoving)
 			{
 				anim.CrossFade(animNameOther[1]);
 			}
@@ -304,7 +304,7 @@ public class AnimationController : MonoBehaviour
 			}
 			break;
 		case 9:
-			if (flag)
+			if (isMoving)
 			{
 				anim.CrossFade(animNameOther[1]);
 			}
@@ -314,7 +314,7 @@ public class AnimationController : MonoBehaviour
 			}
 			break;
 		}
-		cameraAudio.WalkOrStop(flag);
+		cameraAudio.WalkOrStop(isMoving);
 	}
 
 	public void Die()

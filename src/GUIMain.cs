@@ -80,13 +80,13 @@ public class GUIMain : MonoBehaviour {
 			{
 				if (roomsOnThatWorld != null)
 				{
-					int num = 0;
-					// num starts at 1, so the first room sits one button height below the top row.
+					int row = 0;
+					// row is counted up before each button, so the first room sits one button height below the top.
 					foreach (HostData hd in roomsOnThatWorld)
 					{
 						
-						num++;
-						if (GUI.Button(new Rect(Screen.width / 3, 30 + buttonHeight * num, buttonWidth, buttonHeight), hd.gameName.ToString()))
+						row++;
+						if (GUI.Button(new Rect(Screen.width / 3, 30 + buttonHeight * row, buttonWidth, buttonHeight), hd.gameName.ToString()))
 						{
 							Constants.GAMESTATE = 2;
 							gameState = GameState.game;
@@ -151,11 +151,11 @@ public class GUIMain : MonoBehaviour {
 				// open room can only be joined.
 				if (roomsOnPasswordWorld != null && roomsOnPasswordWorld.Count != 0)
 				{
-					int num = 0;
+					int row = 0;
 					foreach (HostData hd in roomsOnPasswordWorld)
 					{
-						num++;
-						if (GUI.Button(new Rect(Screen.width / 3, 30 + buttonHeight * num, buttonWidth, buttonHeight), hd.gameName.ToString()))
+						row++;
+						if (GUI.Button(new Rect(Screen.width / 3, 30 + buttonHeight * row, buttonWidth, buttonHeight), hd.gameName.ToString()))
 						{
 							Constants.GAMESTATE = 2;
 							gameState = GameState.game;

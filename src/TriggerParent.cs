@@ -2,9 +2,9 @@ using UnityEngine;
 
 public class TriggerParent : MonoBehaviour
 {
-	private bool t1;
+	private bool insideTrigger1;
 
-	private bool t2;
+	private bool insideTrigger2;
 
 	public GameObject[] offArray;
 
@@ -18,11 +18,11 @@ public class TriggerParent : MonoBehaviour
 	{
 		if (trigger1)
 		{
-			t1 = true;
+			insideTrigger1 = true;
 		}
 		else
 		{
-			t2 = true;
+			insideTrigger2 = true;
 		}
 	}
 
@@ -30,40 +30,37 @@ public class TriggerParent : MonoBehaviour
 	{
 		if (trigger1)
 		{
-			t1 = false;
+			insideTrigger1 = false;
 		}
 		else
 		{
-			t2 = false;
+			insideTrigger2 = false;
 		}
 		SwitchSegments();
 	}
 
 	private void SwitchSegments()
 	{
-		if (!t1 && t2)
+		if (!insideTrigger1 && insideTrigger2)
 		{
-			foreach (GameObject gameObject in onArray)
+			foreach (GameObject segment in onArray)
 			{
-				gameObject.SetActive(true);
+				segment.SetActive(true);
 			}
-			GameObject[] array = offArray;
-			foreach (GameObject gameObject2 in array)
+			foreach (GameObject segment in offArray)
 			{
-				gameObject2.SetActive(false);
+				segment.SetActive(false);
 			}
 		}
-		if (t1 && !t2)
+		if (insideTrigger1 && !insideTrigger2)
 		{
-			GameObject[] array = offArray;
-			foreach (GameObject gameObject3 in array)
+			foreach (GameObject segment in offArray)
 			{
-				gameObject3.SetActive(true);
+				segment.SetActive(true);
 			}
-			array = onArray;
-			foreach (GameObject gameObject4 in array)
+			foreach (GameObject segment in onArray)
 			{
-				gameObject4.SetActive(false);
+				segment.SetActive(false);
 			}
 		}
 	}
