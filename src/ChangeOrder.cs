@@ -148,16 +148,16 @@ public class ChangeOrder : MonoBehaviour
 		List<Vector3> automaticPositions = new List<Vector3> (positions);
 
 		// Local variables to hold distance and index
-		float buffer = 50000.0f;
+		float nearestDistance = 50000.0f;
 		int cubeIndex = 0;
 	
 		for (int i = 0; i < automaticList.Count; i++) {
-			GameObject value = automaticList [i];
+			GameObject room = automaticList [i];
 		
 			// Rooms 50000 or more away are never picked. If none is closer, index 0 is kept in
 			// place. Each list needs at least one room.
-			if (Vector3.Distance (gManager.ShooterRef.transform.position, value.transform.position) < buffer) {
-				buffer = Vector3.Distance (gManager.ShooterRef.transform.position, value.transform.position);
+			if (Vector3.Distance (gManager.ShooterRef.transform.position, room.transform.position) < nearestDistance) {
+				nearestDistance = Vector3.Distance (gManager.ShooterRef.transform.position, room.transform.position);
 				cubeIndex = i;
 			}
 		}

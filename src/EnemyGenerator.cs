@@ -25,19 +25,19 @@ public class EnemyGenerator : MonoBehaviour {
 				spawningSpot = new Vector3 (transform.position.x - 1, transform.position.y + 0.5F, transform.position.z - 1);
 			}
 
-			GameObject gameObject = (GameObject)PoolManager.Pools["Monsters"].Spawn (gManager.monsters [0], spawningSpot, Quaternion.identity);
+			GameObject monster = (GameObject)PoolManager.Pools["Monsters"].Spawn (gManager.monsters [0], spawningSpot, Quaternion.identity);
 			// Integer range with an exclusive maximum picks skin1 to skin20.
 			int skinNum = Random.Range(1, 21);
-			gameObject.transform.FindChild("zombi001").GetComponent<SkinnedMeshRenderer>().material = Resources.Load("avatar i teksture/Materials/skin" + skinNum) as Material;
-			gameObject.GetComponent<EnemyHp>().TurnOnRenderer();
-			gameObject.GetComponent<EnemyHp>().SetProgressBar();
+			monster.transform.FindChild("zombi001").GetComponent<SkinnedMeshRenderer>().material = Resources.Load("avatar i teksture/Materials/skin" + skinNum) as Material;
+			monster.GetComponent<EnemyHp>().TurnOnRenderer();
+			monster.GetComponent<EnemyHp>().SetProgressBar();
 			// Started by name so it can also be stopped by name.
-			gameObject.GetComponent<EnemyHp>().StartCoroutine("Despawn");
+			monster.GetComponent<EnemyHp>().StartCoroutine("Despawn");
 			// The generator's first two children are the patrol spots; patrol starts toward child
 			// 0.
-			gameObject.GetComponent<EnemyAI>().spot1 = transform.GetChild(0);
-			gameObject.GetComponent<EnemyAI>().spot2 = transform.GetChild(1);
-			gameObject.GetComponent<EnemyAI>().goTo = transform.GetChild(0);
+			monster.GetComponent<EnemyAI>().spot1 = transform.GetChild(0);
+			monster.GetComponent<EnemyAI>().spot2 = transform.GetChild(1);
+			monster.GetComponent<EnemyAI>().goTo = transform.GetChild(0);
 			if (i == 0) {
 				spawnedOne = true;
 			} else {

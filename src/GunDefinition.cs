@@ -310,8 +310,7 @@ public class GunDefinition
                             item.Damage = 110;
                             item.BulletsInClip = 12;
                             break;
-                        // Level 2 sets neither Cost nor Damage, so both keep their previous
-                        // values.
+                        // Level 2 sets no Damage, so it keeps its previous value.
                         case 2:
                             item.Cost = 29;
                             item.BulletsInClip = 15;
@@ -350,28 +349,28 @@ public class GunDefinition
     {
         GunDefinition gun = FindByName(GunName);
   
-        int v = 0;
+        int amount = 0;
         switch (value)
         {
             case 2:
                 // The integer division truncates before FloorToInt is applied. Example: 12 * 20 /
                 // 100 gives 2, and for a default of 1 the result is 0.
-                v = Mathf.FloorToInt(gun.BulletsMaxDefault * 20 / 100);
+                amount = Mathf.FloorToInt(gun.BulletsMaxDefault * 20 / 100);
                 break;
             case 3:
-                v = Mathf.FloorToInt( gun.BulletsMaxDefault * 30 / 100);
+                amount = Mathf.FloorToInt( gun.BulletsMaxDefault * 30 / 100);
                 break;
             case 4:
-                v = Mathf.FloorToInt( gun.BulletsMaxDefault * 40 / 100);
+                amount = Mathf.FloorToInt( gun.BulletsMaxDefault * 40 / 100);
                 break;
             case 5:
-                v = Mathf.FloorToInt(gun.BulletsMaxDefault * 50 / 100);
+                amount = Mathf.FloorToInt(gun.BulletsMaxDefault * 50 / 100);
                 break;
             case 6:
-                v = Mathf.FloorToInt(gun.BulletsMaxDefault * 60 / 100);
+                amount = Mathf.FloorToInt(gun.BulletsMaxDefault * 60 / 100);
                 break;
             default:
-                v = Mathf.FloorToInt(gun.BulletsMaxDefault * 20 / 100);
+                amount = Mathf.FloorToInt(gun.BulletsMaxDefault * 20 / 100);
                 break;
         }
         if (gun.Type != 10)
@@ -380,7 +379,7 @@ public class GunDefinition
             // default 30, current 25, adding 9 gives 34, which is clamped to 30.
             if (gun.BulletsMax < gun.BulletsMaxDefault)
             {
-                gun.BulletsMax += v;
+                gun.BulletsMax += amount;
             }
             if (gun.BulletsMax > gun.BulletsMaxDefault)
             {

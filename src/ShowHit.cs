@@ -9,16 +9,16 @@ public class ShowHit : MonoBehaviour
 		(FindObjectOfType(typeof(GameManager)) as GameManager).HitEvent += onShowHit;
 	}
 
-	public void onShowHit(int sideName)
+	public void onShowHit(int hitSide)
 	{
-		if (sideName != side)
+		if (hitSide != side)
 		{
 			return;
 		}
-		dfTweenFloat component = GetComponent<dfTweenFloat>();
-		if (component != null)
+		dfTweenFloat hitTween = GetComponent<dfTweenFloat>();
+		if (hitTween != null)
 		{
-			component.Play();
+			hitTween.Play();
 		}
 	}
 }

@@ -47,8 +47,8 @@ public class SuplementsGenerator : MonoBehaviour
 		}
 		else
 		{
-			GameObject[] bulletSuplements = GameObject.FindGameObjectsWithTag("CoinSuplements");
-			foreach (GameObject item in bulletSuplements) 
+			GameObject[] coinSuplements = GameObject.FindGameObjectsWithTag("CoinSuplements");
+			foreach (GameObject item in coinSuplements) 
 			{				
 				if(item.activeSelf)
 				{
