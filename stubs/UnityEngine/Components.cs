@@ -57,13 +57,6 @@ namespace UnityEngine
 
 	public class Animator : Behaviour
 	{
-		Dictionary<string, object> parameters = new Dictionary<string, object>();
-		public void SetBool(string name, bool value) { parameters[name] = value; }
-		public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && (bool)v; }
-		public void SetFloat(string name, float value) { parameters[name] = value; }
-		public void SetInteger(string name, int value) { parameters[name] = value; }
-		public void SetTrigger(string name) { parameters[name] = true; }
-		public void Play(string state) { parameters["state"] = state; }
 	}
 
 	public class AudioClip : Object { public float length = 1f; }
@@ -213,7 +206,6 @@ namespace UnityEngine
 		Vector3 dir;
 		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; dir = direction.normalized; }
 		public Vector3 direction { get { return dir; } set { dir = value.normalized; } }
-		public Vector3 GetPoint(float distance) { return origin + dir * distance; }
 	}
 
 	public struct RaycastHit

@@ -43,7 +43,6 @@ namespace UnityEngine
 			try { GameObject go = build(); assets[path] = go; return go; }
 			finally { buildingAsset = was; }
 		}
-		public static void Asset(string path, Object asset) { assets[path] = asset; }
 		/// Tells what kind of asset a Resources folder holds, as the editor's asset database would.
 		public static void Kind(string folder, Type type) { kinds.Insert(0, (folder, type)); }
 		/// Builds scene objects as a scene load does: Awake and OnEnable run once all of them are built.

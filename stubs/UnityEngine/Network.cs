@@ -117,7 +117,6 @@ namespace UnityEngine
 	{
 		internal static readonly List<HostData> hosts = new List<HostData>();
 		static HostData[] polled = new HostData[0];
-		public static string ipAddress = "127.0.0.1";
 		public static int port = 23466;
 		public static void RegisterHost(string gameType, string gameName, string comment = "")
 		{
@@ -141,7 +140,7 @@ namespace UnityEngine
 
 	/// A real HTTP request: GET, or POST with a form. Routes map a host named in a URL to another one
 	/// (a setting that points a service at this machine).
-	public sealed class WWW : YieldInstruction, IDisposable
+	public sealed class WWW : YieldInstruction
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(20) };
 		public static readonly Dictionary<string, string> routes = new Dictionary<string, string>();
@@ -176,8 +175,6 @@ namespace UnityEngine
 		public bool isDone { get { return request.IsCompleted; } }
 		public string text { get { return request.Result.text; } }
 		public string error { get { return request.Result.error; } }
-		public float progress { get { return isDone ? 1f : 0f; } }
-		public void Dispose() { }
 		public static string EscapeURL(string s) { return Uri.EscapeDataString(s ?? "").Replace("%20", "+"); }
 	}
 
