@@ -65,8 +65,8 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public float volume = 1f, pitch = 1f, time;
-		public bool loop, mute, playOnAwake = true;
+		public float volume = 1f, time;
+		public bool loop, playOnAwake = true;
 		public readonly List<string> Played = new List<string>();
 		bool playing;
 		public bool isPlaying { get { return playing; } }
@@ -289,7 +289,7 @@ namespace UnityEngine
 	/// Walks its object straight toward the destination each frame until stopped.
 	public class NavMeshAgent : Behaviour
 	{
-		public float speed = 3.5f, stoppingDistance;
+		public float speed = 3.5f;
 		Vector3 target;
 		bool stopped = true;
 		public Vector3 destination { get { return target; } set { target = value; stopped = false; } }
@@ -297,8 +297,6 @@ namespace UnityEngine
 		void Update()
 		{
 			if (stopped) return;
-			Vector3 to = destination - transform.position;
-			if (to.magnitude <= stoppingDistance) return;
 			transform.position = Vector3.MoveTowards(transform.position, destination, speed * Time.deltaTime);
 		}
 	}

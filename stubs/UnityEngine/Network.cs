@@ -53,10 +53,9 @@ namespace UnityEngine
 
 	public sealed class HostData
 	{
-		public string gameType, gameName, comment, guid;
+		public string gameType, gameName;
 		public string[] ip = { "127.0.0.1" };
-		public int port, connectedPlayers = 1, playerLimit;
-		public bool useNat, passwordProtected;
+		public int port;
 	}
 
 	public static class Network
@@ -65,8 +64,7 @@ namespace UnityEngine
 		public static NetworkPeerType peerType { get; private set; }
 		public static bool isServer { get { return peerType == NetworkPeerType.Server; } }
 		public static bool isClient { get { return peerType == NetworkPeerType.Client; } }
-		public static NetworkPlayer[] connections { get { return new NetworkPlayer[0]; } }
-		internal static int port, limit;
+		internal static int port;
 		static readonly List<string> pending = new List<string>();
 		/// The RPCs that views sent to Others or OthersBuffered: the view, the method, the arguments.
 		public static readonly List<(NetworkView view, string method, object[] args)> SentToOthers = new List<(NetworkView, string, object[])>();
@@ -79,7 +77,7 @@ namespace UnityEngine
 		public static NetworkConnectionError InitializeServer(int connections, int listenPort, bool useNat)
 		{
 			if (peerType != NetworkPeerType.Disconnected) return NetworkConnectionError.AlreadyConnectedToServer;
-			peerType = NetworkPeerType.Server; player = new NetworkPlayer(0); port = listenPort; limit = connections;
+			peerType = NetworkPeerType.Server; player = new NetworkPlayer(0); port = listenPort;
 			pending.Add("OnServerInitialized");
 			return NetworkConnectionError.NoError;
 		}
@@ -117,12 +115,11 @@ namespace UnityEngine
 	{
 		internal static readonly List<HostData> hosts = new List<HostData>();
 		static HostData[] polled = new HostData[0];
-		public static int port = 23466;
 		public static void RegisterHost(string gameType, string gameName, string comment = "")
 		{
 			if (!Network.isServer) return;
 			hosts.RemoveAll(h => h.port == Network.port);
-			hosts.Add(new HostData { gameType = gameType, gameName = gameName, comment = comment, port = Network.port, playerLimit = Network.limit, guid = Guid.NewGuid().ToString("N") });
+			hosts.Add(new HostData { gameType = gameType, gameName = gameName, port = Network.port });
 		}
 		public static void RequestHostList(string gameType) { polled = hosts.Where(h => h.gameType == gameType).ToArray(); }
 		public static HostData[] PollHostList() { return polled; }
